@@ -1,0 +1,10 @@
+using System;
+
+namespace ZALNOLOR.Models
+{
+    [AttributeUsage(AttributeTargets.Property)]
+	public class PreloadAttribute : Attribute
+	{
+
+	}
+}

@@ -1,0 +1,68 @@
+namespace ZALNOLOR.Views {
+	public class SwitchHenchmanMenuPanelView : BasePanelView {
+		public UnityEngine.UI.LayoutGroup SwitchHenchmanElementGrid;
+		public UnityEngine.GameObject SwitchHenchmanElementPrefab;
+		public System.Collections.Generic.List<SwitchHenchmanElementView> List = new System.Collections.Generic.List<SwitchHenchmanElementView>();
+
+		public void Init(ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
+			var num = 0;
+			foreach (var userHenchman in UserService.IdleHenchmanList) {
+				var switchHenchmanElementView = System.Linq.Enumerable.FirstOrDefault(List, (x) => {
+					return x.UserHenchman.HenchmanId == userHenchman.HenchmanId;
+				});
+				if (switchHenchmanElementView == null) {
+					switchHenchmanElementView = CreateElementView(userHenchman, targetUserHenchmanSpot);
+					List.Add(switchHenchmanElementView);
+				} else {
+					switchHenchmanElementView.Init(userHenchman, targetUserHenchmanSpot);
+				}
+				switchHenchmanElementView.transform.SetSiblingIndex(num);
+				num++;
+			}
+			var rectTransform = GetComponentInChildren<UnityEngine.UI.VerticalLayoutGroup>().GetComponent<UnityEngine.RectTransform>();
+			rectTransform.anchoredPosition = new UnityEngine.Vector2(rectTransform.anchoredPosition.x, 0f);
+			UpdateManager.AddUpdateJob(base.gameObject, new ZALNOLOR.Managers.UpdateManager.Job(UpdateInfo));
+			RefreshLanguage();
+		}
+
+		public void UpdateInfo() {
+			foreach (var switchHenchmanElementView in List) {
+				switchHenchmanElementView.UpdateHenchmanInfo();
+			}
+		}
+
+		public SwitchHenchmanElementView CreateElementView(ZALNOLOR.Business.UserHenchman userHenchman, ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
+			var obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(SwitchHenchmanElementPrefab);
+			obj.transform.SetParent(SwitchHenchmanElementGrid.transform);
+			obj.transform.localScale = UnityEngine.Vector3.one;
+			var component = obj.GetComponent<SwitchHenchmanElementView>();
+			component.Init(userHenchman, targetUserHenchmanSpot);
+			return component;
+		}
+
+		public void RemoveElementView(ZALNOLOR.Business.UserHenchman userHenchman) {
+			var switchHenchmanElementView = System.Linq.Enumerable.FirstOrDefault(List, (x) => {
+				return x.UserHenchman.HenchmanId == userHenchman.HenchmanId;
+			});
+			if (switchHenchmanElementView == null) {
+				return;
+			}
+			List.Remove(switchHenchmanElementView);
+			UnityEngine.Object.Destroy(switchHenchmanElementView.gameObject);
+		}
+
+		public override void Close(bool transition = true) {
+			foreach (var switchHenchmanElementView in List) {
+				switchHenchmanElementView.ClearDisposables();
+			}
+			base.Close(transition);
+		}
+
+		public override void RefreshLanguage() {
+			foreach (var switchHenchmanElementView in List) {
+				switchHenchmanElementView.RefreshLanguage();
+			}
+			base.RefreshLanguage();
+		}
+	}
+}

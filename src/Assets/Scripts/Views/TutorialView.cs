@@ -1,0 +1,91 @@
+namespace ZALNOLOR.Views {
+	public class TutorialView : BaseView {
+		public UnityEngine.UI.Text TutorialText;
+		public bool AnimateTutorialText;
+		public UnityEngine.UI.Button SkipTutorialButton;
+		private string _tutorialName;
+		private string _dialog = string.Empty;
+		private bool _enableContinue = true;
+
+		public void Init(string tutorialName) {
+			_tutorialName = tutorialName;
+			if (TutorialText != null) {
+				var tutorialName2 = tutorialName;
+
+				if (tutorialName2 == "AskForNameDialog" || tutorialName2 == "IntroDialog3" || tutorialName2 == "IntroDialog4" || tutorialName2 == "AgentDialog") {
+					ViewManager.CharacterListView.ShowRenderAgent(1, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+				} else {
+					if (tutorialName2 == "IntroDialog1" || tutorialName2 == "IntroDialog2") {
+						ViewManager.CharacterListView.ShowRenderPlayer(UserService.UserPlayer.PlayerCharacterId, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+					} else {
+						ViewManager.CharacterListView.ShowRenderEvilLeader("StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+					}
+				}
+				ShowDialog();
+			}
+			if (SkipTutorialButton != null) {
+				SkipTutorialButton.gameObject.SetActive(ZALNOLORApplicationDetails.CurrentDetails.EnableCheat);
+			}
+			RefreshLanguage();
+		}
+
+		private void ShowDialog() {
+			_dialog = UserService.GetTutorialText(name.Replace("(Clone)", string.Empty));
+			if (AnimateTutorialText) {
+				_dialog = _dialog.Replace("[PLAYER_NAME]", UserService.UserPlayer.PlayerName);
+				var num = _dialog.Length / 40f;
+				_enableContinue = false;
+				TutorialText.text = string.Empty;
+				DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.TweenSettingsExtensions.SetEase<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions46.DOText(TutorialText, _dialog, num, true, DG.Tweening.ScrambleMode.None, null), DG.Tweening.Ease.Linear), delegate {
+					_enableContinue = true;
+				});
+			} else {
+				TutorialText.text = _dialog;
+			}
+		}
+
+		public void OnContinueButtonClick() {
+			if (!_enableContinue) {
+				return;
+			}
+			SoundManager.PlayButtonGeneral();
+			UserService.CheckFinishTutorial(_tutorialName);
+			if (!(_tutorialName == "FinishDialog")) {
+				return;
+			}
+			if (FacebookService.IsLoggedIn) {
+				return;
+			}
+			ViewManager.ShowFBLogin(false, null);
+		}
+
+		public void OnSkipTutorialButtonClick() {
+			ViewManager.TutorialListView.ClearDisposables();
+			foreach (var keyValuePair in UserService.UserTutorialDictionary) {
+				var userTutorial = keyValuePair.Value;
+				userTutorial.ActionType = "Finished";
+				ZALNOLOR.Models.UserTutorialDao.Save(userTutorial);
+			}
+			UserService.UserAgent.ActionRemainTime = UserService.GetAgentVisitPeriod();
+			ZALNOLOR.Models.UserAgentDao.Save(UserService.UserAgent);
+			UserService.UserEvilLeader.ActionRemainTime = 100;
+			ZALNOLOR.Models.UserEvilLeaderDao.Save(UserService.UserEvilLeader);
+			var text = string.Empty;
+			var num = 0;
+			UserService.GachaHenchman("Coin", 0L, ref text, ref num, 0);
+			ViewManager.DecorationListView.AssignAllDecoration();
+			UserService.UpdateEnableFlags();
+			ViewManager.InitHUD();
+			UnityEngine.Object.Destroy(gameObject);
+			TapjoyService.TrackEvent("tutorial_skip");
+			if (FacebookService.IsLoggedIn) {
+				return;
+			}
+			ViewManager.ShowFBLogin(false, null);
+		}
+
+		public void OnBtnFBRestoreClick() {
+			ViewManager.ShowFBLogin(false, null);
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+using Melsatra.Data;
+
+using ZALNOLOR.Models.DB;
+using ZALNOLOR.Business;
+
+namespace ZALNOLOR.Models
+{
+    public static class AgentTextDao
+    {
+        private static ZALNOLOR.Business.AgentText Map(ZALNOLOR.Models.DB.AgentText agentText)
+        {
+            var businessAgentText = new ZALNOLOR.Business.AgentText()
+            {
+                AgentTextId = agentText.AgentTextId,
+                AgentId = agentText.AgentId,
+                AgentTextType = agentText.AgentTextType,
+                TextEN = agentText.TextEN,
+                TextZHTW = agentText.TextZHTW,
+                TextZHCN = agentText.TextZHCN,
+                TextFrench = agentText.TextFrench,
+                TextRussian = agentText.TextRussian
+            };
+            return businessAgentText;
+        }
+
+        public static IEnumerable<ZALNOLOR.Business.AgentText> GetAll()
+        {
+            var agentTexts = IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.AgentText>()
+                .ToList()
+                .Select(Map);
+            return agentTexts;
+        }
+    }
+}
