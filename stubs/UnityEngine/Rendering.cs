@@ -1,0 +1,120 @@
+// Stand-in for UnityEngine's rendering components (Camera, Renderer, SpriteRenderer, ParticleSystem, Canvas, CanvasGroup,
+// CanvasRenderer): plain state, nothing is drawn.
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        // The first enabled camera of an active object tagged "MainCamera".
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.All)
+                {
+                    if (go.tag != "MainCamera" || !go.activeInHierarchy)
+                    {
+                        continue;
+                    }
+                    Camera camera = go.GetComponent<Camera>();
+                    if (!ReferenceEquals(camera, null) && camera.enabled)
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
+        }
+
+        // World and viewport coordinates are the same here.
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            return position;
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return position;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        private int _sortingOrder;
+        private string _sortingLayerName = "Default";
+
+        public int sortingOrder
+        {
+            get { return _sortingOrder; }
+            set { _sortingOrder = value; }
+        }
+
+        public string sortingLayerName
+        {
+            get { return _sortingLayerName; }
+            set { _sortingLayerName = value; }
+        }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        private Sprite _sprite;
+        private Color _color = Color.white;
+
+        public Sprite sprite
+        {
+            get { return _sprite; }
+            set { _sprite = value; }
+        }
+
+        public Color color
+        {
+            get { return _color; }
+            set { _color = value; }
+        }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public void Stop()
+        {
+        }
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        public static void ForceUpdateCanvases()
+        {
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        private float _alpha = 1f;
+
+        public float alpha
+        {
+            get { return _alpha; }
+            set { _alpha = value; }
+        }
+    }
+
+    public sealed class CanvasRenderer : Component
+    {
+        private Color _color = Color.white;
+
+        public void SetAlpha(float alpha)
+        {
+            _color.a = alpha;
+        }
+
+        public float GetAlpha()
+        {
+            return _color.a;
+        }
+
+        public void SetColor(Color color)
+        {
+            _color = color;
+        }
+    }
+}
