@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (not Unity API): the host and the tests drive the frames through this class.
 //
-//   PlayerLoop.RunFrame()      one frame, in this order:
+//   PlayerLoop.RunFrame()      one frame, 0.02 s after the last one began (real time), in this order:
 //                                1. a pending SceneManager.LoadScene: every object except the DontDestroyOnLoad ones
 //                                   is destroyed, then SceneManager.SceneLoader(name) builds the scene again;
 //                                2. Time advances by 0.02 s times Time.timeScale (Time.time, Time.deltaTime);
@@ -39,7 +39,7 @@ namespace UnityEngine
             public float Time;
         }
 
-        private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> Methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         private static readonly List<InvokeCall> Invokes = new List<InvokeCall>();
         private static readonly List<Action> Posted = new List<Action>();
@@ -53,8 +53,19 @@ namespace UnityEngine
             }
         }
 
+        // A frame lasts its step in real time too, as on a device: the game's own System.Threading.Timer ticks in
+        // real time and must see the frames go by at the same pace.
+        private static readonly System.Diagnostics.Stopwatch FrameClock = System.Diagnostics.Stopwatch.StartNew();
+
         public static void RunFrame()
         {
+            long wait = (long)(Time.Step * 1000) - FrameClock.ElapsedMilliseconds;
+            if (wait > 0)
+            {
+                System.Threading.Thread.Sleep((int)wait);
+            }
+            FrameClock.Restart();
+
             string scene = SceneManager.TakePendingScene();
             if (scene != null)
             {
@@ -278,7 +289,7 @@ namespace UnityEngine
         // The most derived declared method of that name taking argCount parameters (or none).
         private static MethodInfo FindMethod(Type type, string name, int argCount)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + argCount;
+            (Type, string, int) key = (type, name, argCount);
             MethodInfo found;
             if (Methods.TryGetValue(key, out found))
             {

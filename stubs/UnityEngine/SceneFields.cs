@@ -1,4 +1,5 @@
-// Stand-in for what Unity deserializes from the scene: a new component's empty public component/GameObject fields get objects.
+// Stand-in for what Unity deserializes from the scene: a new component's empty public component/GameObject fields get
+// objects, and its empty strings, arrays and lists are empty rather than null, as Unity's serializer leaves them.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,8 +11,8 @@ namespace UnityEngine
     // of a Component or GameObject type that is still null gets a child GameObject named after the field, holding a
     // new component of the field's type (a Transform field gets the child's transform, a GameObject field the child
     // itself); the field is set to it. The new components get their own fields filled the same way. A field whose type
-    // is the type of an owner up the chain (or a base of it) stays null, as do fields of abstract types, lists/arrays,
-    // and everything deeper than MaxDepth.
+    // is the type of an owner up the chain (or a base of it) stays null, as do fields of abstract types and everything
+    // deeper than MaxDepth. Null strings, arrays and lists become empty ones.
     internal static class SceneFields
     {
         private const int MaxDepth = 6;
@@ -34,6 +35,21 @@ namespace UnityEngine
                     continue;
                 }
                 Type fieldType = field.FieldType;
+                if (fieldType == typeof(string))
+                {
+                    field.SetValue(component, string.Empty);
+                    continue;
+                }
+                if (fieldType.IsArray)
+                {
+                    field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    continue;
+                }
+                if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    field.SetValue(component, Activator.CreateInstance(fieldType));
+                    continue;
+                }
                 if (fieldType == typeof(GameObject))
                 {
                     field.SetValue(component, NewChild(component, field.Name));

@@ -45,6 +45,12 @@ namespace UnityEngine
             set { _localRotation = value; }
         }
 
+        public Transform parent
+        {
+            get { return ParentTransform; }
+            set { SetParent(value); }
+        }
+
         public Transform GetChild(int index)
         {
             return Children[index];

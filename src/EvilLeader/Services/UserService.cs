@@ -23,26 +23,26 @@ namespace ZALNOLOR.Services
 				Debug.Log("quest return henchman id = " + UserPlayer.QuestReturnHenchmanId);
 			}
 
-			UpdateHenchmanAction(userQuestSlot.UserHenchman, HenchmanAction.Idle);
+			UpdateHenchmanAction(userQuestSlot.UserHenchman, UserHenchmanAction.Idle);
 
 			UpdateQuestReturnHenchman(); // Must call after update henchman action idle
 			UpdateHasQuestReturn();
 
 			if (userQuestSlot.Quest != null)
 			{
-				if (userQuestSlot.ActionType == UserQuestSlot.Action.Completed)
+				if (userQuestSlot.ActionType == QuestSlotActionType.Completed)
 				{
 					if (userQuestSlot.Quest.CoinReward > 0) EarnCoin(userQuestSlot.Quest.CoinReward, false);
 					if (userQuestSlot.Quest.IntelReward > 0) EarnIntel(userQuestSlot.Quest.IntelReward);
 					if (userQuestSlot.Quest.GemReward > 0) EarnGem(userQuestSlot.Quest.GemReward);
 					if (userQuestSlot.Quest.PhaseTokenReward > 0) EarnPhaseToken(userQuestSlot.Quest.PhaseTokenReward);
 					UserQuest userQuest = GetUserQuest(userQuestSlot.QuestId);
-					userQuest.ActionType = UserQuest.Action.Rewarded;
+					userQuest.ActionType = QuestActionType.Rewarded;
 					UserQuestDao.Save(userQuest);
 
 					UpdateMainQuestPrerequisites(userQuest.QuestId);
 
-					PushNews("MainQuestComplete", true, quest_id: userQuest.QuestId);
+					PushNews("MainQuestComplete", true, questId: userQuest.QuestId);
 
 					TapjoyService.TrackEvent("complete_quest_", userQuest.QuestId);
 				}
@@ -54,14 +54,14 @@ namespace ZALNOLOR.Services
 						UserQuestTaskDao.Save(userQuestTask);
 					}
 
-					userQuestSlot.ActionType = UserQuestSlot.Action.Active;
+					userQuestSlot.ActionType = QuestSlotActionType.Active;
 				}
 
 				UserQuestSlotDao.Save(userQuestSlot);
 			}
 			else if (userQuestSlot.DynamicQuest != null)
 			{
-				if (userQuestSlot.ActionType == UserQuestSlot.Action.Completed)
+				if (userQuestSlot.ActionType == QuestSlotActionType.Completed)
 				{
 					if (userQuestSlot.DynamicQuest.CoinReward > 0) EarnCoin(userQuestSlot.DynamicQuest.CoinReward, false);
 					if (userQuestSlot.DynamicQuest.IntelReward > 0) EarnIntel(userQuestSlot.DynamicQuest.IntelReward);
@@ -84,14 +84,14 @@ namespace ZALNOLOR.Services
 		{
 			foreach (UserQuest userQuest in UserQuestDict.Values.Where(x => x.Quest.PrerequisiteQuestId == questId))
 			{
-				if (userQuest.ActionType == UserQuest.Action.Locked)
+				if (userQuest.ActionType == QuestActionType.Locked)
 				{
-					userQuest.ActionType = UserQuest.Action.Active;
+					userQuest.ActionType = QuestActionType.Active;
 					UserQuestDao.Save(userQuest);
 				}
 			}
 
-			foreach (UserQuestSlot userQuestSlot in UserQuestSlotDict.Values.Where(x => x.QuestSlot.QuestSlotType == QuestSlot.MissionType.Dynamic))
+			foreach (UserQuestSlot userQuestSlot in UserQuestSlotDict.Values.Where(x => x.QuestSlot.QuestSlotType == QuestSlotType.Dynamic))
 			{
 				if (userQuestSlot.QuestSlot.PrerequisiteQuestId == questId)
 				{
@@ -99,7 +99,7 @@ namespace ZALNOLOR.Services
 				}
 			}
 
-			UpdateNextQuest(UserQuestSlotDict.Values.First(x => x.QuestSlot.QuestSlotType == QuestSlot.MissionType.Main));
+			UpdateNextQuest(UserQuestSlotDict.Values.First(x => x.QuestSlot.QuestSlotType == QuestSlotType.Main));
 		}
 
 		public void RefreshDynamicQuest(UserQuestSlot userQuestSlot)
@@ -113,14 +113,14 @@ namespace ZALNOLOR.Services
 		{
 			switch (actionType)
 			{
-				case UserQuestSlot.Action.Failed :
-				case UserQuestSlot.Action.Completed :
+				case QuestSlotActionType.Failed :
+				case QuestSlotActionType.Completed :
 					userQuestSlot.ActionType = actionType;
 					UserQuestSlotDao.Save (userQuestSlot);
 
 					UpdateHasQuestStarted();
 
-					UpdateHenchmanAction(userQuestSlot.UserHenchman, HenchmanAction.QuestReturnTransition);
+					UpdateHenchmanAction(userQuestSlot.UserHenchman, UserHenchmanAction.QuestReturnTransition);
 					break;
 			}
 		}
@@ -241,7 +241,7 @@ namespace ZALNOLOR.Services
 		/// </summary>
 		public void InitUserStoreProductBundle()
 		{
-			foreach (var storeProduct in StoreProductList.Where(x => x.ProductType == StoreProduct.ProductTypeRow.Bundle))
+			foreach (var storeProduct in StoreProductList.Where(x => x.ProductType == ProductType.Bundle))
 			{
 				if (UserStoreProductBundleList.Any(x => x.StoreProductId == storeProduct.StoreProductId)) continue;
 
@@ -260,7 +260,7 @@ namespace ZALNOLOR.Services
 				userStoreProductBundle.StoreProduct = GetStoreProduct(userStoreProductBundle.StoreProductId);
 			}
 
-			foreach (var storeProduct in StoreProductList.Where(x => x.ProductType == StoreProduct.ProductTypeRow.RemoveAds))
+			foreach (var storeProduct in StoreProductList.Where(x => x.ProductType == ProductType.RemoveAds))
 			{
 				if (!UserStoreProductDictionary.ContainsKey(storeProduct.StoreProductId))
 				{
@@ -306,15 +306,15 @@ namespace ZALNOLOR.Services
 
 					foreach (var storeProductBundle in GetStoreProductBundleList(storeProductId))
 					{
-						if (storeProductBundle.CurrencyType == StoreProductBundle.CurrencyTypeRow.Coin)
+						if (storeProductBundle.CurrencyType == ProductType.Coin)
 						{
 							EarnCoin(storeProductBundle.Amount, false);
 						}
-						else if (storeProductBundle.CurrencyType == StoreProductBundle.CurrencyTypeRow.Intel)
+						else if (storeProductBundle.CurrencyType == ProductType.Intel)
 						{
 							EarnIntel(storeProductBundle.Amount);
 						}
-						else if (storeProductBundle.CurrencyType == StoreProductBundle.CurrencyTypeRow.Gem)
+						else if (storeProductBundle.CurrencyType == ProductType.Gem)
 						{
 							EarnGem(storeProductBundle.Amount);
 						}
@@ -352,7 +352,7 @@ namespace ZALNOLOR.Services
 				userStoreProduct.Purchased = true;
 				UserStoreProductDao.Save(userStoreProduct);
 
-				UpdateStatsAction(UserStats.TypeRow.JustRemoveAds);
+				UpdateStatsAction(StatsAction.JustRemoveAds);
 			}
 		}
 
@@ -371,7 +371,7 @@ namespace ZALNOLOR.Services
 				{
 					return false;
 				}
-				if (userStoreProduct.StoreProduct.ProductType == StoreProduct.ProductTypeRow.RemoveAds && UserStats.Paid)
+				if (userStoreProduct.StoreProduct.ProductType == ProductType.RemoveAds && UserStats.Paid)
 				{
 					return false;
 				}
@@ -418,7 +418,7 @@ namespace ZALNOLOR.Services
 					{
 						TutorialName = tutorial,
 						RequireTutorialName = lastTutorial,
-						ActionType = UserTutorial.Action.None,
+						ActionType = TutorialActionType.None,
 						Recorded = false,
 					};
 
@@ -432,28 +432,28 @@ namespace ZALNOLOR.Services
 
 			var askForNameDialogTutorial = GetUserTutorial(Tutorial.AskForNameDialog);
 			var introDialog1Tutorial = GetUserTutorial(Tutorial.IntroDialog1);
-			if (askForNameDialogTutorial.ActionType == UserTutorial.Action.Finished &&
-					introDialog1Tutorial.ActionType == UserTutorial.Action.None)
+			if (askForNameDialogTutorial.ActionType == TutorialActionType.Finished &&
+					introDialog1Tutorial.ActionType == TutorialActionType.None)
 			{
-				askForNameDialogTutorial.ActionType = UserTutorial.Action.Started;
+				askForNameDialogTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(askForNameDialogTutorial);
 			}
 
 			var introDialog4Tutorial = GetUserTutorial(Tutorial.IntroDialog4);
 			var switchBaseDialog1Tutorial = GetUserTutorial(Tutorial.SwitchBaseDialog1);
-			if (introDialog4Tutorial.ActionType == UserTutorial.Action.Finished &&
-					switchBaseDialog1Tutorial.ActionType == UserTutorial.Action.None)
+			if (introDialog4Tutorial.ActionType == TutorialActionType.Finished &&
+					switchBaseDialog1Tutorial.ActionType == TutorialActionType.None)
 			{
-				introDialog4Tutorial.ActionType = UserTutorial.Action.Started;
+				introDialog4Tutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(introDialog4Tutorial);
 			}
 
 			var switchBaseDialog2Tutorial = GetUserTutorial(Tutorial.SwitchBaseDialog2);
 			var newBaseDialog1Tutorial = GetUserTutorial(Tutorial.NewBaseDialog1);
-			if (switchBaseDialog2Tutorial.ActionType == UserTutorial.Action.Finished &&
-				newBaseDialog1Tutorial.ActionType == UserTutorial.Action.None)
+			if (switchBaseDialog2Tutorial.ActionType == TutorialActionType.Finished &&
+				newBaseDialog1Tutorial.ActionType == TutorialActionType.None)
 			{
-				switchBaseDialog2Tutorial.ActionType = UserTutorial.Action.Started;
+				switchBaseDialog2Tutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(switchBaseDialog2Tutorial);
 			}
 
@@ -464,35 +464,35 @@ namespace ZALNOLOR.Services
 			var hireHenchmanButtonTutorial = GetUserTutorial(Tutorial.HireHenchmanButton);
 			var gachaCoinButtonTutorial = GetUserTutorial(Tutorial.GachaCoinButton);
 			var closeHenchmanCollectionPanelTutorial = GetUserTutorial(Tutorial.CloseHenchmanCollectionPanel);
-			if (evilLeaderDialogTutorial.ActionType == UserTutorial.Action.Started ||
-					evilLeaderHintTutorial.ActionType == UserTutorial.Action.Started)
+			if (evilLeaderDialogTutorial.ActionType == TutorialActionType.Started ||
+					evilLeaderHintTutorial.ActionType == TutorialActionType.Started)
 			{
-				evilLeaderDialogTutorial.ActionType = UserTutorial.Action.None;
+				evilLeaderDialogTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(evilLeaderDialogTutorial);
 
-				evilLeaderHintTutorial.ActionType = UserTutorial.Action.None;
+				evilLeaderHintTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(evilLeaderHintTutorial);
 			}
-			if (evilLeaderHintTutorial.ActionType == UserTutorial.Action.Finished &&
-				henchmanMenuDialogTutorial.ActionType == UserTutorial.Action.None)
+			if (evilLeaderHintTutorial.ActionType == TutorialActionType.Finished &&
+				henchmanMenuDialogTutorial.ActionType == TutorialActionType.None)
 			{
-				henchmanMenuDialogTutorial.ActionType = UserTutorial.Action.Started;
+				henchmanMenuDialogTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save (henchmanMenuDialogTutorial);
 			}
-			if (hireHenchmanButtonTutorial.ActionType == UserTutorial.Action.Started ||
-					gachaCoinButtonTutorial.ActionType == UserTutorial.Action.Started)
+			if (hireHenchmanButtonTutorial.ActionType == TutorialActionType.Started ||
+					gachaCoinButtonTutorial.ActionType == TutorialActionType.Started)
 			{
-				henchmanMenuButtonTutorial.ActionType = UserTutorial.Action.Started;
+				henchmanMenuButtonTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(henchmanMenuButtonTutorial);
 
-				hireHenchmanButtonTutorial.ActionType = UserTutorial.Action.None;
+				hireHenchmanButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(hireHenchmanButtonTutorial);
 
-				gachaCoinButtonTutorial.ActionType = UserTutorial.Action.None;
+				gachaCoinButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(gachaCoinButtonTutorial);
 			}
-			if (closeHenchmanCollectionPanelTutorial.ActionType == UserTutorial.Action.Started ||
-					(gachaCoinButtonTutorial.ActionType == UserTutorial.Action.Finished && closeHenchmanCollectionPanelTutorial.ActionType == UserTutorial.Action.None))
+			if (closeHenchmanCollectionPanelTutorial.ActionType == TutorialActionType.Started ||
+					(gachaCoinButtonTutorial.ActionType == TutorialActionType.Finished && closeHenchmanCollectionPanelTutorial.ActionType == TutorialActionType.None))
 			{
 				CheckFinishTutorial (Tutorial.CloseHenchmanCollectionPanel);
 			}
@@ -500,79 +500,79 @@ namespace ZALNOLOR.Services
 			var questButtonTutorial = GetUserTutorial(Tutorial.QuestButton);
 			var questTaskButtonTutorial = GetUserTutorial(Tutorial.QuestTaskButton);
 			var questTaskDialogTutorial = GetUserTutorial(Tutorial.QuestTaskDialog);
-			if (questTaskButtonTutorial.ActionType == UserTutorial.Action.Started ||
-					questTaskDialogTutorial.ActionType == UserTutorial.Action.Started)
+			if (questTaskButtonTutorial.ActionType == TutorialActionType.Started ||
+					questTaskDialogTutorial.ActionType == TutorialActionType.Started)
 			{
-				questButtonTutorial.ActionType = UserTutorial.Action.Started;
+				questButtonTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(questButtonTutorial);
-				questTaskButtonTutorial.ActionType = UserTutorial.Action.None;
+				questTaskButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(questTaskButtonTutorial);
-				questTaskDialogTutorial.ActionType = UserTutorial.Action.None;
+				questTaskDialogTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save (questTaskDialogTutorial);
 			}
 
 			var playerInvestmentMenuButtonTutorial = GetUserTutorial(Tutorial.PlayerInvestmentMenuButton);
 			var buyPlayerInvestmentButtonTutorial = GetUserTutorial(Tutorial.BuyPlayerInvestmentButton);
 			var playerInvestmentBuyMaxButtonTutorial = GetUserTutorial(Tutorial.PlayerInvestmentBuyMaxButton);
-			if (buyPlayerInvestmentButtonTutorial.ActionType == UserTutorial.Action.Started ||
-					playerInvestmentBuyMaxButtonTutorial.ActionType == UserTutorial.Action.Started)
+			if (buyPlayerInvestmentButtonTutorial.ActionType == TutorialActionType.Started ||
+					playerInvestmentBuyMaxButtonTutorial.ActionType == TutorialActionType.Started)
 			{
-				playerInvestmentMenuButtonTutorial.ActionType = UserTutorial.Action.Started;
+				playerInvestmentMenuButtonTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(playerInvestmentMenuButtonTutorial);
 
-				buyPlayerInvestmentButtonTutorial.ActionType = UserTutorial.Action.None;
+				buyPlayerInvestmentButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(buyPlayerInvestmentButtonTutorial);
 
-				playerInvestmentBuyMaxButtonTutorial.ActionType = UserTutorial.Action.None;
+				playerInvestmentBuyMaxButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(playerInvestmentBuyMaxButtonTutorial);
 			}
 
 			var closeBuyPlayerInvestmentPanelTutorial = GetUserTutorial(Tutorial.CloseBuyPlayerInvestmentPanel);
 			var startQuestDialogTutorial = GetUserTutorial(Tutorial.StartQuestDialog);
-			if (closeBuyPlayerInvestmentPanelTutorial.ActionType == UserTutorial.Action.Started)
+			if (closeBuyPlayerInvestmentPanelTutorial.ActionType == TutorialActionType.Started)
 			{
-				closeBuyPlayerInvestmentPanelTutorial.ActionType = UserTutorial.Action.Finished;
+				closeBuyPlayerInvestmentPanelTutorial.ActionType = TutorialActionType.Finished;
 				UserTutorialDao.Save(closeBuyPlayerInvestmentPanelTutorial);
 
-				startQuestDialogTutorial.ActionType = UserTutorial.Action.Started;
+				startQuestDialogTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(startQuestDialogTutorial);
 			}
 
 			var questButtonTutorial2 = GetUserTutorial(Tutorial.QuestButton2);
 			var startQuestButtonTutorial = GetUserTutorial(Tutorial.StartQuestButton);
-			if (startQuestButtonTutorial.ActionType == UserTutorial.Action.Started)
+			if (startQuestButtonTutorial.ActionType == TutorialActionType.Started)
 			{
-				questButtonTutorial2.ActionType = UserTutorial.Action.Started;
+				questButtonTutorial2.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(questButtonTutorial2);
 
-				startQuestButtonTutorial.ActionType = UserTutorial.Action.None;
+				startQuestButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(startQuestButtonTutorial);
 			}
 
 			var questButtonTutorial3 = GetUserTutorial(Tutorial.QuestButton3);
 			var confirmQuestButtonTutorial = GetUserTutorial(Tutorial.ConfirmQuestButton);
-			if (confirmQuestButtonTutorial.ActionType == UserTutorial.Action.Started)
+			if (confirmQuestButtonTutorial.ActionType == TutorialActionType.Started)
 			{
-				questButtonTutorial3.ActionType = UserTutorial.Action.Started;
+				questButtonTutorial3.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(questButtonTutorial3);
 
-				confirmQuestButtonTutorial.ActionType = UserTutorial.Action.None;
+				confirmQuestButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(confirmQuestButtonTutorial);
 			}
 
 			var ninethHenchmanDialogTutorial = GetUserTutorial(Tutorial.NinethHenchmanDialog);
 			var henchmanDetailButtonTutorial = GetUserTutorial(Tutorial.HenchmanDetailButton);
 			var switchHenchmanButtonTutorial = GetUserTutorial(Tutorial.SwitchHenchmanButton);
-			if (henchmanDetailButtonTutorial.ActionType == UserTutorial.Action.Started ||
-					switchHenchmanButtonTutorial.ActionType == UserTutorial.Action.Started)
+			if (henchmanDetailButtonTutorial.ActionType == TutorialActionType.Started ||
+					switchHenchmanButtonTutorial.ActionType == TutorialActionType.Started)
 			{
-				ninethHenchmanDialogTutorial.ActionType = UserTutorial.Action.Started;
+				ninethHenchmanDialogTutorial.ActionType = TutorialActionType.Started;
 				UserTutorialDao.Save(ninethHenchmanDialogTutorial);
 
-				henchmanDetailButtonTutorial.ActionType = UserTutorial.Action.None;
+				henchmanDetailButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(henchmanDetailButtonTutorial);
 
-				switchHenchmanButtonTutorial.ActionType = UserTutorial.Action.None;
+				switchHenchmanButtonTutorial.ActionType = TutorialActionType.None;
 				UserTutorialDao.Save(switchHenchmanButtonTutorial);
 			}
 
@@ -590,11 +590,11 @@ namespace ZALNOLOR.Services
 			{
 				var userTutorial = GetUserTutorial(tutorialName);
 
-				if (userTutorial.ActionType == UserTutorial.Action.None)
+				if (userTutorial.ActionType == TutorialActionType.None)
 				{
 					if (String.IsNullOrEmpty(userTutorial.RequireTutorialName) || IsTutorialFinished(userTutorial.RequireTutorialName))
 					{
-						userTutorial.ActionType = UserTutorial.Action.Started;
+						userTutorial.ActionType = TutorialActionType.Started;
 						UserTutorialDao.Save(userTutorial);
 
 						UpdateEnableFlags();
@@ -617,14 +617,14 @@ namespace ZALNOLOR.Services
 			{
 				var userTutorial = GetUserTutorial(tutorialName);
 
-				if (userTutorial.ActionType != UserTutorial.Action.Finished)
+				if (userTutorial.ActionType != TutorialActionType.Finished)
 				{
 					if (!userTutorial.Recorded)
 					{
 						TrackTutorial(tutorialName);
 					}
 					userTutorial.Recorded = true;
-					userTutorial.ActionType = UserTutorial.Action.Finished;
+					userTutorial.ActionType = TutorialActionType.Finished;
 					UserTutorialDao.Save(userTutorial);
 
 					UserStats.Tutorial = userTutorial.TutorialName;
@@ -701,7 +701,7 @@ namespace ZALNOLOR.Services
 					case Tutorial.QuestReturnDialog :
 						{
 							UserQuestSlot userQuestSlot1 = GetUserQuestSlot (1);
-							if(userQuestSlot1.ActionRemainTime > 0 && userQuestSlot1.ActionType == UserQuestSlot.Action.Started){
+							if(userQuestSlot1.ActionRemainTime > 0 && userQuestSlot1.ActionType == QuestSlotActionType.Started){
 								userQuestSlot1.ActionRemainTime = 0;
 							}
 							break;
@@ -720,12 +720,12 @@ namespace ZALNOLOR.Services
 
 		public bool IsTutorialStarted(string tutorialName)
 		{
-			return GetUserTutorial(tutorialName).ActionType == UserTutorial.Action.Started;
+			return GetUserTutorial(tutorialName).ActionType == TutorialActionType.Started;
 		}
 
 		public bool IsTutorialFinished(string tutorialName = Tutorial.FinishDialog )
 		{
-			return GetUserTutorial(tutorialName).ActionType == UserTutorial.Action.Finished;
+			return GetUserTutorial(tutorialName).ActionType == TutorialActionType.Finished;
 		}
 
 		public void UpdateEnableFlags()

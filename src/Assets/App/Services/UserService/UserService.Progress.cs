@@ -163,16 +163,16 @@ namespace ZALNOLOR.Services
 			{
 				UserPlayer.LastUpdateTime = CurrentGameTime - UserPlayer.LastUpdateTime > 2f ? CurrentGameTime : UserPlayer.LastUpdateTime + 1f;
 
-				var coinHoldAmount = GetUserBuffAmount(UserBuffType.CoinHold);
-				var majorTradeAmount = GetUserBuffAmount(UserBuffType.MajorTrade);
+				var coinHoldAmount = GetUserBuffAmount(BuffType.CoinHold);
+				var majorTradeAmount = GetUserBuffAmount(BuffType.MajorTrade);
 				var tapCountPerSecond =
 					(_tapCountPerSecond + coinHoldAmount) *
-					(UserPlayerSkillDict[UserPlayerSkillId.PlayerTap].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + majorTradeAmount)) +
+					(UserPlayerSkillDict[PlayerSkillId.BossTap].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + majorTradeAmount)) +
 					GetActiveHenchmanEarnCoinPerSecond(true);
 
 				UpdateAchievementAmount(AchievementType.CoinPerSecond, (int)tapCountPerSecond);
 
-				if (_fingerDown && UserPlayer.ActionType == UserPlayerAction.Idle)
+				if (_fingerDown && UserPlayer.ActionType == PlayerActionType.Idle)
 				{
 					_tapCountPerSecond += (int)coinHoldAmount;
 				}
@@ -191,8 +191,8 @@ namespace ZALNOLOR.Services
 					{
 						switch (UserPlayer.ActionType)
 						{
-							case UserPlayerAction.Disabled:
-								UpdatePlayerAction(UserPlayerAction.DisableReturn);
+							case PlayerActionType.Disabled:
+								UpdatePlayerAction(PlayerActionType.DisableReturn);
 								break;
 							default:
 								break;
@@ -425,7 +425,7 @@ namespace ZALNOLOR.Services
 					if (userHenchman.ActionType == UserHenchmanAction.IdleFrenzy && CurrentGameTime - userHenchman.LastUpdateFrenzyTime > 0.2f)
 					{
 						userHenchman.LastUpdateFrenzyTime = CurrentGameTime - userHenchman.LastUpdateFrenzyTime > 0.4f ? CurrentGameTime : userHenchman.LastUpdateFrenzyTime + 0.2f;
-						var earnCoin = (int)Math.Ceiling(GetHenchmanEarnCoin(userHenchman, companionSkillIncluded: true) / (5 * GetHenchmanAnimationTime(UserHenchmanAction.IdleFrenzy)));
+						var earnCoin = (int)Math.Ceiling(GetHenchmanEarnCoin(userHenchman, withBuff: true) / (5 * GetHenchmanAnimationTime(UserHenchmanAction.IdleFrenzy)));
 						EarnCoin(earnCoin, true);
 						userHenchman.TriggerEarnCoin = earnCoin;
 					}
@@ -445,7 +445,7 @@ namespace ZALNOLOR.Services
 						if (userHenchman.EarnCoinRemainTime == 0)
 						{
 							userHenchman.EarnCoinRemainTime = (int)Math.Round(userHenchman.Henchman.EarnCoinPeriod * EarnCoinPeriodModifier(userHenchman));
-							var earnCoin = (int)GetHenchmanEarnCoin(userHenchman, companionSkillIncluded: true);
+							var earnCoin = (int)GetHenchmanEarnCoin(userHenchman, withBuff: true);
 							EarnCoin(earnCoin, true);
 							userHenchman.TriggerEarnCoin = earnCoin;
 						}
@@ -593,7 +593,7 @@ namespace ZALNOLOR.Services
 							UpdateAgentAction(UserAgentAction.HenchmanWin);
 							UpdateHenchmanAction(userHenchman, UserHenchmanAction.HenchmanWin);
 							Debug.Log("Henchman win!");
-							UpdateQuestTask(QuestTaskType.GetAgentDefend, 1);
+							UpdateQuestTask(TaskType.GetAgentDefend, 1);
 						}
 					}
 
@@ -694,7 +694,7 @@ namespace ZALNOLOR.Services
 							if (UserData.FinishMissionRemainTime == 0)
 							{
 								var userMission = UserMissionList
-									.Where(x => x.ActionType == UserMissionAction.Holding && x.ActionRemainTime == 0 && GetUserHenchmanBySpot(x.Spot) != null)
+									.Where(x => x.ActionType == MissionActionType.Holding && x.ActionRemainTime == 0 && GetUserHenchmanBySpot(x.Spot) != null)
 									.OrderBy(x => UnityEngine.Random.value)
 									.FirstOrDefault();
 
@@ -803,7 +803,7 @@ namespace ZALNOLOR.Services
 		{
 			foreach (var userMission in UserMissionList)
 			{
-				if (userMission.ActionType != UserMissionAction.None && CurrentGameTime - userMission.LastUpdateTime > 1f)
+				if (userMission.ActionType != MissionActionType.None && CurrentGameTime - userMission.LastUpdateTime > 1f)
 				{
 					userMission.LastUpdateTime = CurrentGameTime - userMission.LastUpdateTime > 2f ? CurrentGameTime : userMission.LastUpdateTime + 1f;
 
@@ -816,7 +816,7 @@ namespace ZALNOLOR.Services
 
 					if (userMission.ActionRemainTime == 0)
 					{
-						if (userMission.ActionType == UserMissionAction.MissionStart)
+						if (userMission.ActionType == MissionActionType.MissionStart)
 						{
 							RejectStartMission(userMission, true);
 						}
@@ -846,8 +846,8 @@ namespace ZALNOLOR.Services
 					{
 						switch (UserMail.ActionType)
 						{
-							case UserMailAction.Cooldown:
-								UpdateMailAction(UserMailAction.Present, noAds);
+							case MailActionType.Cooldown:
+								UpdateMailAction(MailActionType.Present, noAds);
 								break;
 
 							default:
@@ -862,9 +862,9 @@ namespace ZALNOLOR.Services
 		{
 			if (_fingerDown)
 			{
-				var userBuff = UserBuffList.FirstOrDefault(x => x.BuffType == UserBuffType.CoinHold && x.RemainTime > 0);
+				var userBuff = UserBuffList.FirstOrDefault(x => x.BuffType == BuffType.CoinHold && x.RemainTime > 0);
 
-				if (userBuff != null && UserPlayer.ActionType == UserPlayerAction.Idle)
+				if (userBuff != null && UserPlayer.ActionType == PlayerActionType.Idle)
 				{
 					lock (_buffLock)
 					{
@@ -892,8 +892,8 @@ namespace ZALNOLOR.Services
 
 						switch (userBuff.BuffType)
 						{
-							case UserBuffType.AutoEarnCoin:
-								var earnCoin = (long)Math.Round(userBuff.Amount * UserPlayerSkillDict[UserPlayerSkillId.PlayerTap].CurrentPlayerSkillUpgrade.Amount);
+							case BuffType.AutoEarnCoin:
+								var earnCoin = (long)Math.Round(userBuff.Amount * UserPlayerSkillDict[PlayerSkillId.BossTap].CurrentPlayerSkillUpgrade.Amount);
 								EarnCoin(earnCoin, true);
 
 								UserPlayer.PopEarnCoin = earnCoin;
@@ -906,7 +906,7 @@ namespace ZALNOLOR.Services
 
 						if (userBuff.RemainTime == 0)
 						{
-							userBuff.BuffType = UserBuffType.None;
+							userBuff.BuffType = BuffType.None;
 							UpdateCurrentEarnCoin();
 						}
 

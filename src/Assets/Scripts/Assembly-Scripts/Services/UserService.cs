@@ -857,7 +857,7 @@ namespace ZALNOLOR.Services
       }
     }
 
-    public void UpdateStatsAction(string action, long amount)
+    public void UpdateStatsAction(string action, long amount = 1)
     {
       lock (_statsLock)
       {

@@ -78,7 +78,7 @@ namespace ZALNOLOR.Services
 			}
 		}
 
-		public void UpdateAchievementAmount(string achievementType, long amount)
+		public void UpdateAchievementAmount(string achievementType, long amount = 1)
 		{
             lock (_achievementLock)
             {

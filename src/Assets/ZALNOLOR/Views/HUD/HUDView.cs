@@ -864,7 +864,7 @@ namespace ZALNOLOR.Views
 					else
 					{
 						// 구매 골드, 다이아 처리
-						UserService.EarnCurrency(storeProduct.ProductType, storeProduct.Amount);
+						UserService.EarnCurrency(storeProduct.ProductType, (long)storeProduct.Amount);
 						if (storeProduct.ProductType == "Gem")
 							EffectManager.MassiveGemEffect(null);
 						else if (storeProduct.ProductType == "PhaseToken")
@@ -875,9 +875,9 @@ namespace ZALNOLOR.Views
 
 						// 구매량 갱신
 						if (storeProduct.ProductType == "Gem")
-							UserService.UpdateStatsAction("GemsBought", storeProduct.Amount);
+							UserService.UpdateStatsAction("GemsBought", (long)storeProduct.Amount);
 						else if (storeProduct.ProductType == "PhaseToken")
-							UserService.UpdateStatsAction("PhaseTokenBought", storeProduct.Amount);
+							UserService.UpdateStatsAction("PhaseTokenBought", (long)storeProduct.Amount);
 
 						ViewManager.CurrencyStorePanelView.Close(true);
 					}

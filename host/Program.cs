@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ZALNOLOR.Host
+{
+    // Plays Unity's part: loads MainScene, runs the player loop and reads one command a line from standard input.
+    //   frames N                 advance N frames (0.02 s of game time each)
+    //   tap PATH METHOD [ARG]    what a scene's button does: call that public method of the component at PATH
+    //   set PATH TEXT            type TEXT into the InputField at PATH
+    //   screen                   print every active Text with its object path
+    //   pause | resume | quit    OnApplicationPause(true/false), OnApplicationQuit
+    public static class Program
+    {
+        public static void Main()
+        {
+            MainScene.Load();
+            PlayerLoop.RunFrame();
+            string line;
+            while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#"))
+                {
+                    continue;
+                }
+                try
+                {
+                    Run(words);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("? " + e.Message);
+                }
+            }
+        }
+
+        private static void Run(string[] words)
+        {
+            switch (words[0])
+            {
+                case "frames":
+                    for (int i = int.Parse(words[1]); i > 0 && !Application.QuitRequested; i--)
+                    {
+                        PlayerLoop.RunFrame();
+                    }
+                    break;
+                case "tap":
+                    Tap(words[1], words[2], words.Length > 3 ? words[3] : null);
+                    PlayerLoop.RunFrame();
+                    break;
+                case "set":
+                    Find(words[1]).GetComponent<InputField>().text = words.Length > 2 ? string.Join(" ", words.Skip(2)) : string.Empty;
+                    break;
+                case "screen":
+                    foreach (var text in Screen())
+                    {
+                        Console.WriteLine(text);
+                    }
+                    break;
+                case "pause":
+                case "resume":
+                    PlayerLoop.SendToAll("OnApplicationPause", words[0] == "pause");
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("? unknown command " + words[0]);
+                    break;
+            }
+        }
+
+        public static void Tap(string path, string methodName, string argument)
+        {
+            var gameObject = Find(path);
+            foreach (var component in gameObject.GetComponentsInChildren<MonoBehaviour>(true).Where(x => x.gameObject == gameObject))
+            {
+                var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1);
+                if (method != null)
+                {
+                    var parameters = method.GetParameters();
+                    method.Invoke(component, parameters.Length == 0 ? null
+                        : new[] { TypeDescriptor.GetConverter(parameters[0].ParameterType).ConvertFromInvariantString(argument ?? string.Empty) });
+                    return;
+                }
+            }
+            throw new ArgumentException("no public method " + methodName + " at " + path);
+        }
+
+        // An active object by its path from a root, e.g. ViewManager/HUDView.
+        public static GameObject Find(string path)
+        {
+            var gameObject = GameObject.Find("/" + path);
+            if (gameObject == null)
+            {
+                throw new ArgumentException("nothing active at " + path);
+            }
+            return gameObject;
+        }
+
+        // The stand-in's screen: "path: text" for every active Text that shows something.
+        public static IEnumerable<string> Screen()
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(Text)).Cast<Text>()
+                .Where(x => x.enabled && !string.IsNullOrEmpty(x.text))
+                .Select(x => PathOf(x.transform) + ": " + x.text);
+        }
+
+        private static string PathOf(Transform transform)
+        {
+            return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+        }
+    }
+}

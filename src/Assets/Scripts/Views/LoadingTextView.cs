@@ -1,0 +1,14 @@
+using UnityEngine.UI;
+
+namespace ZALNOLOR.Views
+{
+    public class LoadingTextView : BasePanelView
+    {
+        public Text LoadingText;
+
+        public void Init()
+        {
+            LoadingText.text = "Loading...";
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using ZALNOLOR.Services;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ZALNOLOR.Views
+{
+    public class SettingPanelView : BasePanelView
+    {
+        public Text LanguageText;
+        public Text MusicVolumeText;
+        public Text SoundVolumeText;
+
+        public void Init()
+        {
+            UpdateSettingInfo();
+            RefreshLanguage();
+        }
+
+        private void UpdateSettingInfo()
+        {
+            LanguageText.text = UserService.CurrentLanguage;
+            MusicVolumeText.text = Mathf.RoundToInt(SoundManager.MusicVolume * 100f) + "%";
+            SoundVolumeText.text = Mathf.RoundToInt(SoundManager.SoundVolume * 100f) + "%";
+        }
+
+        // EN, zhTW, zhCN, FR or Russian.
+        public void OnLanguageButtonClick(string language)
+        {
+            SoundManager.PlayButtonGeneral();
+
+            UserService.SetLanguage(language);
+            ViewManager.RefreshLanguage();
+        }
+
+        // 0 to 100.
+        public void OnMusicVolumeChanged(int percent)
+        {
+            var volume = Mathf.Clamp(percent, 0, 100) / 100f;
+            SoundManager.MusicVolume = volume;
+            PlayerPrefs.SetFloat("music_volume", volume);
+            PlayerPrefs.Save();
+            UpdateSettingInfo();
+        }
+
+        // 0 to 100.
+        public void OnSoundVolumeChanged(int percent)
+        {
+            var volume = Mathf.Clamp(percent, 0, 100) / 100f;
+            SoundManager.SoundVolume = volume;
+            PlayerPrefs.SetFloat("sound_volume", volume);
+            PlayerPrefs.Save();
+            UpdateSettingInfo();
+            SoundManager.PlayButtonGeneral();
+        }
+
+        public override void RefreshLanguage()
+        {
+            UpdateSettingInfo();
+            base.RefreshLanguage();
+        }
+    }
+}

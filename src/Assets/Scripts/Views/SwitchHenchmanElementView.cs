@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ZALNOLOR.Business;
+
+namespace ZALNOLOR.Views
+{
+    // A benched henchman in SwitchHenchmanMenuPanelView, offered for the desk the panel was opened on.
+    // Choosing him seats him there (the desk's henchman, if any, goes to the bench); the bench button sends the
+    // desk's henchman to the bench. Neither acts on a henchman who is busy (trading, fighting, wounded, on a quest).
+    public class SwitchHenchmanElementView : BaseElementView
+    {
+        public Image HenchmanHeadImage;
+        public Image HenchmanBodyImage;
+        public Text HenchmanNameText;
+        public Text LevelText;
+        public Text EarnCoinText;
+        public Text StatusText;
+        public Button ChooseButton;
+
+        public UserHenchman UserHenchman { get; set; }
+
+        public UserHenchmanSpot UserHenchmanSpot { get; set; }
+
+        public void Init(UserHenchman userHenchman, UserHenchmanSpot userHenchmanSpot)
+        {
+            UpdateScrollRect();
+
+            UserHenchman = userHenchman;
+            UserHenchmanSpot = userHenchmanSpot;
+
+            HenchmanHeadImage.sprite = ViewManager.GetHeadSprite(UserHenchman.Henchman);
+            HenchmanBodyImage.sprite = ViewManager.GetBodySprite(UserHenchman.Henchman);
+            HenchmanNameText.text = UserHenchman.Henchman.Name;
+
+            UpdateHenchmanInfo();
+        }
+
+        public void UpdateHenchmanInfo()
+        {
+            LevelText.text = UserHenchman.Level.ToString();
+            EarnCoinText.text = Converters.ShortenNumberText((long)UserService.GetHenchmanEarnCoin(UserHenchman));
+            StatusText.text = CanMove(UserHenchman) ? string.Empty : Converters.TimerText(UserHenchman.ActionRemainTime);
+            ChooseButton.interactable = CanMove(UserHenchman);
+        }
+
+        public void OnChooseButtonClick()
+        {
+            var seatedHenchman = UserHenchmanSpot.UserHenchman;
+            if (!CanMove(UserHenchman) || (seatedHenchman != null && !CanMove(seatedHenchman)))
+            {
+                return;
+            }
+
+            SoundManager.PlayButtonGeneral();
+
+            if (seatedHenchman != null)
+            {
+                UserService.DismissHenchman(seatedHenchman, false);
+            }
+            UserService.AssignHenchman(UserHenchman, UserHenchmanSpot);
+
+            ViewManager.SwitchHenchmanMenuPanelView.Close();
+            ViewManager.SwitchHenchmanMenuPanelView.RemoveElementView(UserHenchman);
+        }
+
+        public void OnBenchButtonClick()
+        {
+            var seatedHenchman = UserHenchmanSpot.UserHenchman;
+            if (seatedHenchman == null || !CanMove(seatedHenchman))
+            {
+                return;
+            }
+
+            SoundManager.PlayButtonGeneral();
+
+            UserService.DismissHenchman(seatedHenchman);
+
+            ViewManager.SwitchHenchmanMenuPanelView.Init(UserHenchmanSpot);
+        }
+
+        private bool CanMove(UserHenchman userHenchman)
+        {
+            return userHenchman.IsAvailable && !UserService.IsHoldingMission(userHenchman);
+        }
+    }
+}
