@@ -11,11 +11,17 @@ using ZALNOLOR.Services;
 namespace ZALNOLOR.Tests
 {
     // The game as the host starts it: MainScene on a data folder of its own, frames run by the player loop.
+    // The tests run a cheat build, whose tutorial has a skip button.
     public sealed class Game : IDisposable
     {
         public const int StartFrames = 200;
 
         public string DataPath { get; private set; }
+
+        static Game()
+        {
+            MainScene.EnableCheat = true;
+        }
 
         public Game(string dataPath = null)
         {
@@ -24,6 +30,20 @@ namespace ZALNOLOR.Tests
             Application.persistentDataPath = DataPath;
             MainScene.Load();
             Frames(StartFrames);
+        }
+
+        // A first launch played through the name entry and the tutorial's skip button (a cheat build), as the tests
+        // of the jobs start from: the HUD is up and the first henchman is hired.
+        public static Game StartPlaying()
+        {
+            var game = new Game();
+            game.Tap("ViewManager/TutorialListView/AskForNameDialog(Clone)", "OnContinueButtonClick");
+            Program.Find("ViewManager/InitGamePanelView/NameInputField").GetComponent<UnityEngine.UI.InputField>().text = "Zal";
+            game.Tap("ViewManager/InitGamePanelView", "OnConfirmButtonClick");
+            game.Frames(10);
+            game.Tap("ViewManager/TutorialListView/IntroDialog1(Clone)", "OnSkipTutorialButtonClick");
+            game.Frames(10);
+            return game;
         }
 
         public UserService UserService

@@ -180,13 +180,13 @@ CREATE TABLE henchman_skill_level (
     amount float
 );
 INSERT INTO henchman (henchman_id, name, henchman_type, growth_type, rank, platform, body, earn_coin_period, earn_intel_period, earn_gem_period, gem_chance, hit_period, crit_chance, bonus_accuracy_multiplier, trade_success_intel_multiplier, trade_fail_intel_multiplier, fail_disable_period, recover_period, movement_speed, recommend_gem, frenzy_chance) VALUES
-    (1, 'Vinnie', 'Coin', 'Normal', 1, 'All', '1', 2, 4, 10, 0.1, 0.5, 0.1, 1.2, 0.5, 0.2, 3, 5, 1.0, 0, 0.2),
-    (2, 'Lou', 'Intel', 'Normal', 1, 'All', '2', 2, 4, 10, 0.1, 0.5, 0.1, 1.2, 0.5, 0.2, 3, 5, 1.0, 0, 0.2),
-    (3, 'Marco', 'Combat', 'Normal', 2, 'All', '3', 2, 4, 10, 0.15, 0.5, 0.15, 1.2, 0.5, 0.2, 3, 5, 1.0, 0, 0.2),
-    (4, 'Sal', 'Coin', 'Elite', 2, 'All', '4', 2, 4, 10, 0.15, 0.5, 0.1, 1.3, 0.5, 0.2, 3, 5, 1.0, 0, 0.25),
-    (5, 'Dominic', 'Intel', 'Elite', 3, 'All', '5', 2, 4, 10, 0.2, 0.5, 0.2, 1.3, 0.6, 0.2, 3, 5, 1.1, 30, 0.3),
-    (6, 'Frankie', 'Combat', 'Elite', 3, 'All', '6', 2, 4, 10, 0.2, 0.4, 0.2, 1.3, 0.6, 0.2, 3, 5, 1.1, 0, 0.3),
-    (7, 'Bruno', 'Coin', 'Elite', 2, 'All', '7', 2, 4, 10, 0.15, 0.5, 0.1, 1.3, 0.5, 0.2, 3, 5, 1.0, 0, 0.25);
+    (1, 'Vinnie', 'Coin', 'Normal', 1, 'All', '1', 2, 4, 10, 0.1, 0.5, 0.1, 1.2, 0.5, 0.2, 3, 5, 100, 0, 0.2),
+    (2, 'Lou', 'Intel', 'Normal', 1, 'All', '2', 2, 4, 10, 0.1, 0.5, 0.1, 1.2, 0.5, 0.2, 3, 5, 100, 0, 0.2),
+    (3, 'Marco', 'Combat', 'Normal', 2, 'All', '3', 2, 4, 10, 0.15, 0.5, 0.15, 1.2, 0.5, 0.2, 3, 5, 100, 0, 0.2),
+    (4, 'Sal', 'Coin', 'Elite', 2, 'All', '4', 2, 4, 10, 0.15, 0.5, 0.1, 1.3, 0.5, 0.2, 3, 5, 100, 0, 0.25),
+    (5, 'Dominic', 'Intel', 'Elite', 3, 'All', '5', 2, 4, 10, 0.2, 0.5, 0.2, 1.3, 0.6, 0.2, 3, 5, 110, 30, 0.3),
+    (6, 'Frankie', 'Combat', 'Elite', 3, 'All', '6', 2, 4, 10, 0.2, 0.4, 0.2, 1.3, 0.6, 0.2, 3, 5, 110, 0, 0.3),
+    (7, 'Bruno', 'Coin', 'Elite', 2, 'All', '7', 2, 4, 10, 0.15, 0.5, 0.1, 1.3, 0.5, 0.2, 3, 5, 100, 0, 0.25);
 INSERT INTO henchman_upgrade (growth_type, level, earn_coin, earn_intel, accuracy, health, combat_min, combat_max, upgrade_currency_type, upgrade_currency_cost, agent_combat_multiplier) VALUES
     ('Normal', 1, 5, 1, 0.5, 100, 10, 15, 'Coin', 0, 1.0),
     ('Normal', 2, 8, 2, 0.55, 120, 12, 18, 'Coin', 200, 1.0),
