@@ -52,6 +52,18 @@ namespace ZALNOLOR.Host
             // shown by the HUD's own rules once they run
             viewManager.HUDView.EvilLeaderActiveContainer.SetActive(false);
             viewManager.BackHUDView.LimitTapButton.gameObject.SetActive(false);
+            // the Evil Leader's bar and his result: containers that fade (CanvasGroup), holding their texts
+            var hudView = viewManager.HUDView;
+            hudView.EvilLeaderActiveContainer.AddComponent<CanvasGroup>();
+            hudView.EvilLeaderCompleteContainer.AddComponent<CanvasGroup>();
+            hudView.EvilLeaderCompleteContainer.SetActive(false);
+            hudView.EvilLeaderProgress.transform.SetParent(hudView.EvilLeaderActiveContainer.transform);
+            hudView.EvilLeaderText.transform.SetParent(hudView.EvilLeaderActiveContainer.transform);
+            hudView.EvilLeaderCoinText.transform.SetParent(hudView.EvilLeaderActiveContainer.transform);
+            hudView.SuccessText.transform.SetParent(hudView.EvilLeaderCompleteContainer.transform);
+            hudView.FailText.transform.SetParent(hudView.EvilLeaderCompleteContainer.transform);
+            hudView.SuccessText.text = "Success!";
+            hudView.FailText.text = "Failed!";
             Root<SoundManager>(roots, "SoundManager");
             Root<UpdateManager>(roots, "UpdateManager");
             Root<EffectManager>(roots, "EffectManager");
@@ -111,6 +123,7 @@ namespace ZALNOLOR.Host
                 Prefab<AchievementElementView>("AchievementElement");
                 Prefab<SwitchHenchmanElementView>("SwitchHenchmanElement");
                 Prefab<HUDSkillButtonView>("HUDSkillButton");
+                Prefab<BuyPlayerInvestmentElementView>("BuyPlayerInvestmentElement");
                 foreach (var field in typeof(Tutorial).GetFields(BindingFlags.Public | BindingFlags.Static).Where(x => x.IsLiteral))
                 {
                     var tutorialView = Prefab<TutorialView>(field.GetValue(null).ToString());
@@ -129,6 +142,7 @@ namespace ZALNOLOR.Host
             viewManager.AchievementMenuPanelView.AchievementElementPrefab = _prefabList["AchievementElement"];
             viewManager.SwitchHenchmanMenuPanelView.SwitchHenchmanElementPrefab = _prefabList["SwitchHenchmanElement"];
             viewManager.BackHUDView.SkillButtonPrefab = _prefabList["HUDSkillButton"];
+            viewManager.BuyPlayerInvestmentPanelView.BuyPlayerInvestmentElementPrefab = _prefabList["BuyPlayerInvestmentElement"];
             var effects = PoolManager.Pools["SpawnPool (Effect)"];
             foreach (var prefab in _prefabList.Where(x => x.Key.StartsWith("Effect/")))
             {

@@ -14,6 +14,7 @@ namespace ZALNOLOR.Host
     //   set PATH TEXT            type TEXT into the InputField at PATH
     //   screen                   print every active Text with its object path
     //   pause | resume | quit    OnApplicationPause(true/false), OnApplicationQuit
+    //   key KEY                  press a key (KeyCode, e.g. Escape: the phone's Back key) during the next frame
     public static class Program
     {
         public static void Main()
@@ -68,6 +69,10 @@ namespace ZALNOLOR.Host
                     break;
                 case "quit":
                     Application.Quit();
+                    break;
+                case "key":
+                    Input.SetKeyDownForNextFrame((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                    PlayerLoop.RunFrame();
                     break;
                 default:
                     Console.WriteLine("? unknown command " + words[0]);

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine.UI;
 using Xunit;
+using ZALNOLOR.Host;
 using ZALNOLOR.Models.DB;
 
 namespace ZALNOLOR.Tests
@@ -9,7 +11,7 @@ namespace ZALNOLOR.Tests
     public class StartTests
     {
         [Fact]
-        public void AFirstLaunchAsksForTheNameAndASecondLaunchFindsTheSave()
+        public void AFirstLaunchAsksForTheNameAndASecondLaunchFindsTheSaveAndCatchesUpTheTimeAway()
         {
             string dataPath;
             int henchmanRows;
@@ -17,17 +19,24 @@ namespace ZALNOLOR.Tests
             {
                 dataPath = game.DataPath;
                 Assert.Contains(game.Screen(), x => x.StartsWith("ViewManager/TutorialListView/AskForNameDialog(Clone)/TutorialText: "));
+                game.Tap("ViewManager/TutorialListView/AskForNameDialog(Clone)", "OnContinueButtonClick");
+                Program.Find("ViewManager/InitGamePanelView/NameInputField").GetComponent<InputField>().text = "Zal";
+                game.Tap("ViewManager/InitGamePanelView", "OnConfirmButtonClick");
                 game.Quit();
-                Assert.Single(game.Saved<UserData>());
+                Assert.True(game.Saved<UserData>().Single().AdsGemRemainTime > 0);
                 henchmanRows = game.Saved<UserHenchman>().Count;
-                Assert.Equal("Started", game.Saved<UserTutorial>().Single(x => x.TutorialName == "AskForNameDialog").ActionType);
+            }
+            using (var save = new SQLite.SQLiteConnection(Path.Combine(dataPath, "user.gamedata"), SQLite.SQLiteOpenFlags.ReadWrite, false))
+            {
+                save.Execute("update user_data set sign_out_time = ?", DateTime.Now.AddHours(-1));
             }
 
             using (var game = new Game(dataPath))
             {
-                Assert.False(game.UserService.UserData.Inited);
+                Assert.Equal("Zal", game.UserService.UserPlayer.PlayerName);
                 game.Quit();
                 Assert.Single(game.Saved<UserData>());
+                Assert.Equal(0, game.Saved<UserData>().Single().AdsGemRemainTime);
                 Assert.Equal(henchmanRows, game.Saved<UserHenchman>().Count);
                 Assert.Single(game.Saved<UserTutorial>(), x => x.TutorialName == "AskForNameDialog");
             }

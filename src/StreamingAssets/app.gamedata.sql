@@ -285,7 +285,7 @@ INSERT INTO player_investment_pattern (investment_id, pattern, up_chance, change
     (201, 1, 0.7, 2, 5, 1),
     (201, 2, 0.3, 2, 5, 1);
 
--- decoration / event_item: three spot types (BossSpot, Plant, Painting), each with a Default first item the spot starts with; two salesman items (coin and gem), a blueprint item, earning items (coin, gem, intel) and event 1 (henchman 6, decoration 7, bonus henchman 7).
+-- decoration / event_item: three spot types (BossSpot, Plant, Painting), each with a Default first item the spot starts with; two salesman items (coin, and gem: even at his best discount dearer than the 50 starting gems), a blueprint item, earning items (coin, gem, intel) and event 1 (henchman 6, decoration 7, bonus henchman 7).
 CREATE TABLE decoration (
     decoration_id integer primary key autoincrement,
     sequence integer,
@@ -321,7 +321,7 @@ INSERT INTO decoration (decoration_id, sequence, name, description, decoration_t
     (1, 1, 'Old Desk', 'Where it all begins.', 'BossSpot', 'desk_old', 'desk_old', 0, 1, 0, 0, 'Coin', 0, 0, 0, 1, 1, '', '', 0, 0),
     (2, 2, 'Gold Desk', 'A desk fit for a tycoon.', 'BossSpot', 'desk_gold', 'desk_gold', 0, 0, 0, 0, 'Coin', 500, 0, 10, 0.5, 0.8, 'Solid gold, boss. Well, gold paint.', 'Coin', 5, 3),
     (3, 3, 'Fern', 'It came with the office.', 'Plant', 'plant_fern', 'plant_fern', 1, 1, 0, 0, 'Coin', 0, 0, 0, 1, 1, '', '', 0, 0),
-    (4, 4, 'Money Tree', 'Grows a gem now and then.', 'Plant', 'plant_money_tree', 'plant_money_tree', 1, 0, 0, 0, 'Gem', 20, 0, 10, 0.5, 0.8, 'Water it and watch the gems grow.', 'Gem', 1, 10),
+    (4, 4, 'Money Tree', 'Grows a gem now and then.', 'Plant', 'plant_money_tree', 'plant_money_tree', 1, 0, 0, 0, 'Gem', 100, 0, 10, 0.6, 0.8, 'Water it and watch the gems grow.', 'Gem', 1, 10),
     (5, 5, 'Blank Frame', 'An empty frame.', 'Painting', 'painting_blank', 'painting_blank', 1, 1, 0, 0, 'Coin', 0, 0, 0, 1, 1, '', '', 0, 0),
     (6, 6, 'Secret Map', 'Pieced together from blueprints.', 'Painting', 'painting_map', 'painting_map', 1, 0, 2, 1, 'Coin', 300, 0, 0, 1, 1, '', 'Intel', 2, 3),
     (7, 7, 'Event Orchid', 'Only found in the event.', 'Plant', 'plant_orchid', 'plant_orchid', 1, 0, 0, 0, 'PhaseToken', 3, 0, 0, 1, 1, '', '', 0, 0);
@@ -673,8 +673,18 @@ INSERT INTO other_text (other_text_type, reference_id, text_en) VALUES
     ('PlayerInvestmentName', 101, 'ACME Corp'),
     ('PlayerInvestmentName', 102, 'Evil Bank'),
     ('PlayerInvestmentName', 201, 'Black Gold'),
+    ('DecorationName', 1, 'Old Desk'),
     ('DecorationName', 2, 'Gold Desk'),
+    ('DecorationName', 3, 'Fern'),
     ('DecorationName', 4, 'Money Tree'),
+    ('DecorationName', 5, 'Blank Frame'),
+    ('DecorationName', 6, 'Secret Map'),
+    ('DecorationName', 7, 'Event Orchid'),
+    ('DecorationDescription', 2, 'A desk fit for a tycoon.'),
+    ('DecorationDescription', 4, 'Grows a gem now and then.'),
+    ('DecorationDescription', 6, 'Pieced together from blueprints.'),
+    ('DecorationDescription', 7, 'Only found in the event.'),
+    ('EventName', 1, 'Phase Festival'),
     ('DecorationSalesmanDialog', 2, 'Solid gold, boss. Well, gold paint.'),
     ('DecorationSalesmanDialog', 4, 'Water it and watch the gems grow.'),
     ('AchievementName', 1, 'Tapper I'),

@@ -225,6 +225,17 @@ namespace UnityEngine
                     {
                         field.SetValue(copy, value);
                     }
+                    else if (value is System.Collections.IList && field.FieldType.IsGenericType)
+                    {
+                        // a serialized list: a new list of the same items, references into the copied tree mapped
+                        System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+                        foreach (object item in (System.Collections.IList)value)
+                        {
+                            Object mappedItem;
+                            list.Add(item is Object && map.TryGetValue((Object)item, out mappedItem) ? mappedItem : item);
+                        }
+                        field.SetValue(copy, list);
+                    }
                 }
             }
         }

@@ -92,11 +92,18 @@ namespace ZALNOLOR.Views
             return text;
         }
 
+        // A counting task (Get..., Upgrade...) shows "<value>/<reference value>"; the others (Have..., GiveResource)
+        // show what they ask for: an id, or how many.
         public string GetTaskText(UserQuestTask userQuestTask)
         {
-            var description = UserService.GetOtherText("QuestTaskDescription", userQuestTask.QuestTaskId);
-            return (string.IsNullOrEmpty(description) ? userQuestTask.QuestTask.TaskType : description)
-                + " " + userQuestTask.Value + "/" + userQuestTask.QuestTask.ReferenceValue;
+            var questTask = userQuestTask.QuestTask;
+            var description = UserService.GetOtherText("QuestTaskDescription", questTask.QuestTaskId);
+            var text = (string.IsNullOrEmpty(description) ? questTask.TaskType : description) + " ";
+            if (questTask.TaskType.StartsWith("Get") || questTask.TaskType.StartsWith("Upgrade"))
+            {
+                return text + userQuestTask.Value + "/" + questTask.ReferenceValue;
+            }
+            return text + questTask.ReferenceValue;
         }
 
         public int GetQuestId(UserQuestSlot userQuestSlot)
