@@ -64,6 +64,10 @@ namespace ZALNOLOR.Host
             hudView.FailText.transform.SetParent(hudView.EvilLeaderCompleteContainer.transform);
             hudView.SuccessText.text = "Success!";
             hudView.FailText.text = "Failed!";
+            // the server-mail inbox keeps its collected elements in a hidden holder
+            viewManager.ServerMailMenuPanelView.CacheElementObject.gameObject.SetActive(false);
+            // What's New: the Facebook gem offer's text sits in the offer's element, which hides it once claimed
+            viewManager.WhatsNewPanelView.GetFreeFBGemText.transform.SetParent(viewManager.WhatsNewPanelView.FBElement.transform);
             Root<SoundManager>(roots, "SoundManager");
             Root<UpdateManager>(roots, "UpdateManager");
             Root<EffectManager>(roots, "EffectManager");

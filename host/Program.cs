@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,6 +12,7 @@ namespace ZALNOLOR.Host
     // Plays Unity's part: loads MainScene, runs the player loop and reads one command a line from standard input.
     //   frames N                 advance N frames (0.02 s of game time each)
     //   tap PATH METHOD [ARG]    what a scene's button does: call that public method of the component at PATH
+    //                            (unless the handler's button, field <Name> of On<Name>Click, is hidden or greyed)
     //   set PATH TEXT            type TEXT into the InputField at PATH
     //   screen                   print every active Text with its object path
     //   pause | resume | quit    OnApplicationPause(true/false), OnApplicationQuit
@@ -35,7 +37,7 @@ namespace ZALNOLOR.Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("? " + e.Message);
+                    Console.WriteLine("? " + (e.InnerException ?? e).Message);
                 }
             }
         }
@@ -89,8 +91,18 @@ namespace ZALNOLOR.Host
                     .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length <= 1);
                 if (method != null)
                 {
+                    // A hidden or greyed button (the view's Button field that the handler On<Name>Click belongs to) takes no press.
+                    var buttonField = component.GetType().GetField(Regex.Replace(methodName, "^On(.+)Click$", "$1"), BindingFlags.Public | BindingFlags.Instance);
+                    var button = buttonField != null ? buttonField.GetValue(component) as Button : null;
+                    if (button != null && (!button.interactable || !button.gameObject.activeInHierarchy))
+                    {
+                        Console.WriteLine("- " + buttonField.Name + " is not shown or not interactable");
+                        return;
+                    }
                     var parameters = method.GetParameters();
+                    // an optional parameter left out (e.g. ViewManager.ShowRateUs's callback) takes its default
                     method.Invoke(component, parameters.Length == 0 ? null
+                        : argument == null && parameters[0].HasDefaultValue ? new[] { parameters[0].DefaultValue }
                         : new[] { TypeDescriptor.GetConverter(parameters[0].ParameterType).ConvertFromInvariantString(argument ?? string.Empty) });
                     return;
                 }

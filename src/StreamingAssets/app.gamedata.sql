@@ -97,7 +97,7 @@ INSERT INTO player_skill_level (player_skill_id, level, upgrade_currency_type, u
     (302, 1, 'Coin', 1000, 50, 0, 0),
     (302, 2, 'Coin', 4000, 100, 0, 0);
 
--- henchman and its configs: ranks 1-3 in two growth types (upgrade levels 1-3), rank odds and trade weights per rank, trade/agent/sleep cadence per number of seated henchmen, coin hire prices, three henchman skills; 5 is the advisor's pick (recommend_gem), 6 and 7 are event-only.
+-- henchman and its configs: ranks 1-3 in two growth types (upgrade levels 1-3), rank odds and trade weights per rank, trade/agent/sleep cadence per number of seated henchmen, coin hire prices, three henchman skills with a row for each skill level 1-5 (a duplicate hire raises it); 5 is the advisor's pick (recommend_gem), 6 and 7 are event-only.
 CREATE TABLE henchman (
     henchman_id integer primary key autoincrement,
     name varchar,
@@ -214,10 +214,19 @@ INSERT INTO henchman_skill (henchman_skill_id, name, description, icon) VALUES
 INSERT INTO henchman_skill_level (henchman_id, henchman_skill_id, display_skill_name, level, amount) VALUES
     (1, 108, 'Cheerleader', 1, 5),
     (1, 108, 'Cheerleader', 2, 10),
+    (1, 108, 'Cheerleader', 3, 15),
+    (1, 108, 'Cheerleader', 4, 20),
+    (1, 108, 'Cheerleader', 5, 25),
     (3, 101, 'Hard Worker', 1, 10),
     (3, 101, 'Hard Worker', 2, 20),
+    (3, 101, 'Hard Worker', 3, 30),
+    (3, 101, 'Hard Worker', 4, 40),
+    (3, 101, 'Hard Worker', 5, 50),
     (5, 112, 'Insider', 1, 5),
-    (5, 112, 'Insider', 2, 10);
+    (5, 112, 'Insider', 2, 10),
+    (5, 112, 'Insider', 3, 15),
+    (5, 112, 'Insider', 4, 20),
+    (5, 112, 'Insider', 5, 25);
 
 -- mission / mission_zone / player_investment(_pattern): one trade of each kind (coin stock, gem stock, resource 201, blueprint for decoration 6); a zone row for every rounded accuracy 0.00-0.95 the rules can look up; two stocks and a resource, two price patterns each (a pattern change needs another one).
 CREATE TABLE mission (
@@ -330,7 +339,7 @@ INSERT INTO event_item (event_id, event_item_type, reference_id, rarity, weight)
     (1, 'Decoration', 7, 'Common', 50),
     (1, 'Henchman', 7, 'Bonus', 0);
 
--- evil_leader / agent / mail: coin targets by index 1-3 (step limits keep the next leader within 1-3; row 4, at long max, only makes the next-leader lookup always find a row), a tutorial-only agent 1 and agent 2 for the quests' continent, and the mailman's gifts (coins, gems, two buffs, a video gem mail).
+-- evil_leader / agent / mail: coin targets by index 1-3 (step limits keep the next leader within 1-3; row 4, at long max, only makes the next-leader lookup always find a row), a tutorial-only agent 1 and agent 2 for the quests' continent (as quick and sharp as a henchman: a fair fight), and the mailman's gifts (coins, gems, two buffs, a video gem mail).
 CREATE TABLE evil_leader (
     "index" integer primary key autoincrement,
     require_amount bigint,
@@ -370,7 +379,7 @@ INSERT INTO evil_leader ("index", require_amount, step_up_limit) VALUES
     (4, 9223372036854775807, 0);
 INSERT INTO agent (agent_id, name, continent, health_min_multiplier, health_max_multiplier, combat_min_multiplier, combat_max_multiplier, hit_period, crit_chance, payout_currency_type, payout_currency_amount, weight, prerequisite_quest_id, tutorial_only) VALUES
     (1, 'Rookie Agent', 'Asia', 0.5, 0.6, 0.3, 0.4, 0.8, 0.05, 'Gem', 5, 0, 0, 1),
-    (2, 'Agent Smith', 'Asia', 0.8, 1.2, 0.8, 1.2, 0.6, 0.1, 'Gem', 10, 10, 0, 0);
+    (2, 'Agent Smith', 'Asia', 0.8, 1.2, 0.8, 1.2, 0.5, 0.15, 'Gem', 10, 10, 0, 0);
 INSERT INTO mail (mail_id, description, mail_type, watch_ads, amount, min_coin_cap, max_coin_cap, duration, weight) VALUES
     (1, 'A bag of coins.', 'CoinDrop', 0, 0.2, 100, 1000, 0, 40),
     (2, 'A few gems.', 'GemDrop', 0, 2, 0, 0, 0, 30),
@@ -378,7 +387,7 @@ INSERT INTO mail (mail_id, description, mail_type, watch_ads, amount, min_coin_c
     (4, 'An intern who taps for you.', 'AutoEarnCoin', 0, 2, 0, 0, 10, 15),
     (5, 'Watch a video for gems.', 'GemDrop', 1, 5, 0, 0, 0, 10);
 
--- quest / quest_task / quest_task_type / quest_slot / dynamic_quest / rush_gem_config / achievement: a main chain of three (quest 1 is the tutorial's stock quest, sure to succeed; quest 3 and dynamic quest 2 last 60 s so an agent can come during them), three dynamic quests for slots 2 and 3, rush prices, and a tier for every achievement type the rules count (two for TapCount).
+-- quest / quest_task / quest_task_type / quest_slot / dynamic_quest / rush_gem_config / achievement: a main chain of three (quest 1 is the tutorial's stock quest, sure to succeed; quests 1 and 3 and dynamic quest 2 last 60 s so an agent can come during them: the first agent comes during quest 1), three dynamic quests for slots 2 and 3, rush prices, and a tier for every achievement type the rules count (two for TapCount).
 CREATE TABLE quest (
     quest_id integer primary key autoincrement,
     prerequisite_quest_id integer,
@@ -454,7 +463,7 @@ CREATE TABLE achievement (
     reward_amount integer
 );
 INSERT INTO quest (quest_id, prerequisite_quest_id, name, description, success_text, fail_text, continent, icon, coin_reward, intel_reward, gem_reward, phase_token_reward, reward_henchman_id, start_currency_type, start_currency_amount, start_period, henchman_rank, override_accuracy) VALUES
-    (1, 0, 'First Deal', 'Corner the ACME Corp shares.', 'ACME is ours!', 'The deal fell through.', 'Asia', 'icon_quest_1', 500, 0, 10, 0, 0, 'Coin', 100, 5, 1, 1.0),
+    (1, 0, 'First Deal', 'Corner the ACME Corp shares.', 'ACME is ours!', 'The deal fell through.', 'Asia', 'icon_quest_1', 500, 0, 10, 0, 0, 'Coin', 100, 60, 1, 1.0),
     (2, 1, 'Show of Force', 'Prove the crew can handle the Evil Leader.', 'The Evil Leader takes notice.', 'Not this time.', 'Asia', 'icon_quest_2', 1000, 20, 10, 0, 0, 'Coin', 200, 5, 1, 0),
     (3, 2, 'Oil Baron', 'Hand over a full stock of Black Gold and show off a Gold Desk.', 'The oil fields are ours.', 'The oil slipped away.', 'Asia', 'icon_quest_3', 5000, 50, 20, 3, 0, 'Intel', 10, 60, 2, 0.5);
 INSERT INTO dynamic_quest (dynamic_quest_id, prerequisite_quest_id, name, description, success_text, fail_text, continent, icon, coin_reward, intel_reward, gem_reward, phase_token_reward, reward_henchman_id, start_currency_type, start_currency_amount, start_period, henchman_rank) VALUES
@@ -586,7 +595,7 @@ INSERT INTO store_product_bundle (store_product_id, currency_type, amount, hench
     (7, 'Henchman', 1, 4, 0),
     (7, 'Decoration', 1, 0, 4);
 
--- ui_text / other_text / npc_text / henchman_text / agent_text / tutorial_text / schedule_notification: the texts the views and results read by a literal key (a missing key only reads as empty), every tutorial step's dialog, the skill, investment, decoration and achievement names that are shown, the trade and fight bubbles.
+-- ui_text / other_text / npc_text / henchman_text / agent_text / tutorial_text / schedule_notification: the texts the views and results read by a literal key (a missing key only reads as empty), every tutorial step's dialog, the skill, investment, decoration and achievement names that are shown, the quests' names, descriptions and results, the trade and fight bubbles.
 CREATE TABLE ui_text (
     ui_text_id integer primary key autoincrement,
     ui_text_name varchar,
@@ -661,15 +670,23 @@ INSERT INTO ui_text (ui_text_name, text_en) VALUES
     ('HUDText1', 'Earn'),
     ('HUDText2', 'Time left:'),
     ('MajorTradeText', 'Major trade +{0}% ({1}s)' || char(10)),
+    ('NoAdsAvailableText', 'No video is available right now.'),
+    ('QuitGamePanelText', 'Leave already? Your henchmen keep working while you are away.'),
     ('RejectText', 'Reject'),
     ('SaveVersionNotMatchText', 'This save comes from a newer version of the game. Download the update?'),
     ('UnlockText', 'Unlock'),
     ('WakeUpText', 'Wake up!'),
     ('WhatsNewPanelVersionText', 'What''s new in {0}');
 INSERT INTO other_text (other_text_type, reference_id, text_en) VALUES
+    ('PlayerSkillName', 101, 'Boss Tap'),
+    ('PlayerSkillName', 102, 'Vault'),
+    ('PlayerSkillName', 103, 'Informants'),
+    ('PlayerSkillName', 104, 'Gem Sense'),
     ('PlayerSkillName', 201, 'Massive Coin'),
     ('PlayerSkillName', 202, 'Pep Talk'),
     ('PlayerSkillName', 203, 'Sharp Eyes'),
+    ('PlayerSkillName', 301, 'Stock Licence'),
+    ('PlayerSkillName', 302, 'Resource Licence'),
     ('PlayerInvestmentName', 101, 'ACME Corp'),
     ('PlayerInvestmentName', 102, 'Evil Bank'),
     ('PlayerInvestmentName', 201, 'Black Gold'),
@@ -698,7 +715,31 @@ INSERT INTO other_text (other_text_type, reference_id, text_en) VALUES
     ('AchievementName', 9, 'Pen Pal'),
     ('AchievementName', 10, 'Stock Seller'),
     ('AchievementName', 11, 'Oil Man'),
-    ('AchievementName', 12, 'Map Maker');
+    ('AchievementName', 12, 'Map Maker'),
+    ('QuestName', 1, 'First Deal'),
+    ('QuestName', 2, 'Show of Force'),
+    ('QuestName', 3, 'Oil Baron'),
+    ('QuestDescription', 1, 'Corner the ACME Corp shares.'),
+    ('QuestDescription', 2, 'Prove the crew can handle the Evil Leader.'),
+    ('QuestDescription', 3, 'Hand over a full stock of Black Gold and show off a Gold Desk.'),
+    ('QuestSuccessText', 1, 'ACME is ours!'),
+    ('QuestSuccessText', 2, 'The Evil Leader takes notice.'),
+    ('QuestSuccessText', 3, 'The oil fields are ours.'),
+    ('QuestFailText', 1, 'The deal fell through.'),
+    ('QuestFailText', 2, 'Not this time.'),
+    ('QuestFailText', 3, 'The oil slipped away.'),
+    ('DynamicQuestName', 1, 'Street Collection'),
+    ('DynamicQuestName', 2, 'Night Raid'),
+    ('DynamicQuestName', 3, 'Training Day'),
+    ('DynamicQuestDescription', 1, 'Gather intel around town.'),
+    ('DynamicQuestDescription', 2, 'Win a trade and fend off an agent.'),
+    ('DynamicQuestDescription', 3, 'Train a henchman and the boss.'),
+    ('DynamicQuestSuccessText', 1, 'Collected.'),
+    ('DynamicQuestSuccessText', 2, 'The raid paid off.'),
+    ('DynamicQuestSuccessText', 3, 'Everyone is sharper.'),
+    ('DynamicQuestFailText', 1, 'Came back empty-handed.'),
+    ('DynamicQuestFailText', 2, 'The raid failed.'),
+    ('DynamicQuestFailText', 3, 'Training was cut short.');
 INSERT INTO npc_text (npc_text_type, character_type, text_en) VALUES
     ('StartMissionAccept', 'Player', 'Deal!'),
     ('StartMissionReject', 'Player', 'Not today.'),

@@ -34,10 +34,18 @@ namespace ZALNOLOR.Services
 			return data;
 		}
 
-		// The database is not connected here: the scene loads again after the restore.
+		// The database is not connected here: the scene loads again after the restore. On a fresh install
+		// (ProjectRoot.RegisterCloudService) the version key marks the install as set up, so that the reloaded
+		// scene starts the restored save instead of offering the backup again.
 		public static void RestoreDatabaseFromCloud(iCloudStoreData data)
 		{
 			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, UserDbFile), data.GetFile(CloudDbKey));
+
+			if (!PlayerPrefs.HasKey("zalnolor_app_version"))
+			{
+				PlayerPrefs.SetString("zalnolor_app_version", ZALNOLORApplicationDetails.CurrentDetails.ApplicationVersion);
+				PlayerPrefs.Save();
+			}
 		}
 	}
 }

@@ -57,6 +57,10 @@ namespace ZALNOLOR.Views
             foreach (var userQuestSlot in List)
             {
                 builder.AppendLine(GetSlotText(userQuestSlot));
+                if (userQuestSlot.Quest == null && userQuestSlot.DynamicQuest == null)
+                {
+                    continue;
+                }
                 foreach (var userQuestTask in userQuestSlot.UserQuestTaskList.Where(x => x.QuestTask != null))
                 {
                     builder.AppendLine("  " + GetTaskText(userQuestTask));
@@ -85,7 +89,8 @@ namespace ZALNOLOR.Views
             {
                 text += " - refresh " + Converters.ShortenNumberText(UserService.GetRushGem(userQuestSlot.ActionRemainTime)) + " Gem";
             }
-            if (userQuestSlot.ActionRemainTime > 0)
+            // the time left of a started quest or a cooling slot (an active slot keeps its last count)
+            if ((userQuestSlot.ActionType == "Started" || userQuestSlot.ActionType == "Cooldown") && userQuestSlot.ActionRemainTime > 0)
             {
                 text += " - " + Converters.TimerText(userQuestSlot.ActionRemainTime);
             }

@@ -1,11 +1,15 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace ZALNOLOR.Views
 {
     public class QuitGamePanelView : BasePanelView
     {
+        public Text MessageText;
+
         public void Init()
         {
+            MessageText.text = UserService.GetUIText("QuitGamePanelText");
             RefreshLanguage();
         }
 
