@@ -46,6 +46,7 @@ namespace ZALNOLOR.Tests
                 Assert.Contains("ViewManager/EarnCurrencyPanelView/AmountText: 100", game.Screen());
                 Assert.False(game.ViewManager.AlertPanelView.gameObject.activeSelf);
                 Assert.False(game.ViewManager.StorePanelView.IsPurchasing);
+                Reopen(game);
                 Assert.DoesNotContain(game.Screen(), x => x.Contains("Remove Ads"));
                 game.Quit();
                 Assert.Equal(150, game.Saved<UserData>().Single().UserGem);
@@ -99,6 +100,7 @@ namespace ZALNOLOR.Tests
                 game.Frames(20);
 
                 Assert.True(game.ViewManager.EarnRemoveAdsPanelView.gameObject.activeSelf);
+                Reopen(game);
                 Assert.DoesNotContain(game.Screen(), x => x.Contains("Remove Ads"));
                 Program.Tap(Store, "OnBuyButtonClick", "4");
                 Assert.False(game.ViewManager.StorePanelView.IsPurchasing);
@@ -273,6 +275,13 @@ namespace ZALNOLOR.Tests
                 Assert.False(SC.Resolve<ZALNOLORFacebookService>().IsFoundSave);
                 Assert.Equal(50, game.UserService.UserData.UserGem);
             }
+        }
+
+        // The store's list follows the update jobs; opening the store again lists the products at once.
+        private static void Reopen(Game game)
+        {
+            game.Tap(Menu, "OnStoreButtonClick");
+            game.Tap(Menu, "OnStoreButtonClick");
         }
     }
 }
