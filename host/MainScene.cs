@@ -44,7 +44,7 @@ namespace ZALNOLOR.Host
             foreach (Transform child in viewManager.transform)
             {
                 var view = child.GetComponent<BaseView>();
-                if (view is BasePanelView || view is BaseTogglePanelView || view is TutorialListView || view is LoadingScreenView)
+                if (view is BasePanelView || view is BaseTogglePanelView || view is TutorialListView)
                 {
                     child.gameObject.SetActive(false);
                 }
