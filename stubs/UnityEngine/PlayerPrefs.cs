@@ -57,18 +57,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteKey(string key)
-        {
-            Load().Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Load().Clear();
-            Save();
-        }
-
         public static void Save()
         {
             StringBuilder text = new StringBuilder();
