@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         private static string _persistentDataPath;
         private static string _streamingAssetsPath;
-        private static int _targetFrameRate = -1;
 
         // ZALNOLOR_DATA_PATH, by default the folder "data" under the current directory; created on demand.
         // Tests and the host may set it.
@@ -58,11 +57,7 @@ namespace UnityEngine
             get { return SystemLanguage.English; }
         }
 
-        public static int targetFrameRate
-        {
-            get { return _targetFrameRate; }
-            set { _targetFrameRate = value; }
-        }
+        public static int targetFrameRate { get; set; } = -1;
 
         // Not Unity API: set by Quit; the host ends its loop when it is true.
         public static bool QuitRequested { get; internal set; }

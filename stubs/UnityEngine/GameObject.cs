@@ -14,7 +14,6 @@ namespace UnityEngine
 
         private readonly Transform _transform;
         private bool _activeSelf = true;
-        private string _tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
@@ -41,11 +40,7 @@ namespace UnityEngine
             get { return this; }
         }
 
-        public string tag
-        {
-            get { return _tag; }
-            set { _tag = value; }
-        }
+        public string tag { get; set; } = "Untagged";
 
         public bool activeSelf
         {
@@ -204,7 +199,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in All)
             {
-                if (go.activeInHierarchy && go._tag == tag)
+                if (go.activeInHierarchy && go.tag == tag)
                 {
                     return go;
                 }

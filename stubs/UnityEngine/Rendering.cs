@@ -39,38 +39,18 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        private int _sortingOrder;
-        private string _sortingLayerName = "Default";
 
-        public int sortingOrder
-        {
-            get { return _sortingOrder; }
-            set { _sortingOrder = value; }
-        }
+        public int sortingOrder { get; set; }
 
-        public string sortingLayerName
-        {
-            get { return _sortingLayerName; }
-            set { _sortingLayerName = value; }
-        }
+        public string sortingLayerName { get; set; } = "Default";
     }
 
     public sealed class SpriteRenderer : Renderer
     {
-        private Sprite _sprite;
-        private Color _color = Color.white;
 
-        public Sprite sprite
-        {
-            get { return _sprite; }
-            set { _sprite = value; }
-        }
+        public Sprite sprite { get; set; }
 
-        public Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public Color color { get; set; } = Color.white;
     }
 
     public sealed class ParticleSystem : Component
@@ -89,13 +69,8 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        private float _alpha = 1f;
 
-        public float alpha
-        {
-            get { return _alpha; }
-            set { _alpha = value; }
-        }
+        public float alpha { get; set; } = 1f;
     }
 
     public sealed class CanvasRenderer : Component

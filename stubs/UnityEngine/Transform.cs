@@ -9,41 +9,20 @@ namespace UnityEngine
         internal Transform ParentTransform;
         internal readonly List<Transform> Children = new List<Transform>();
 
-        private Vector3 _localPosition;
-        private Vector3 _localScale = Vector3.one;
-        private Vector3 _localEulerAngles;
-        private Quaternion _localRotation = Quaternion.identity;
-
-        public Vector3 localPosition
-        {
-            get { return _localPosition; }
-            set { _localPosition = value; }
-        }
+        public Vector3 localPosition { get; set; }
 
         // World position = the parents' positions added up (scale and rotation are not applied).
         public Vector3 position
         {
-            get { return ReferenceEquals(ParentTransform, null) ? _localPosition : ParentTransform.position + _localPosition; }
-            set { _localPosition = ReferenceEquals(ParentTransform, null) ? value : value - ParentTransform.position; }
+            get { return ReferenceEquals(ParentTransform, null) ? localPosition : ParentTransform.position + localPosition; }
+            set { localPosition = ReferenceEquals(ParentTransform, null) ? value : value - ParentTransform.position; }
         }
 
-        public Vector3 localScale
-        {
-            get { return _localScale; }
-            set { _localScale = value; }
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
-        public Vector3 localEulerAngles
-        {
-            get { return _localEulerAngles; }
-            set { _localEulerAngles = value; }
-        }
+        public Vector3 localEulerAngles { get; set; }
 
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = value; }
-        }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
 
         public Transform parent
         {
@@ -129,54 +108,28 @@ namespace UnityEngine
 
         internal virtual void CopyFrom(Transform source)
         {
-            _localPosition = source._localPosition;
-            _localScale = source._localScale;
-            _localEulerAngles = source._localEulerAngles;
-            _localRotation = source._localRotation;
+            localPosition = source.localPosition;
+            localScale = source.localScale;
+            localEulerAngles = source.localEulerAngles;
+            localRotation = source.localRotation;
         }
     }
 
     public sealed class RectTransform : Transform
     {
-        private Vector2 _anchorMin;
-        private Vector2 _anchoredPosition;
-        private Vector2 _offsetMin;
-        private Vector2 _offsetMax;
-        private Vector2 _sizeDelta;
+        public Vector2 anchorMin { get; set; }
 
-        public Vector2 anchorMin
-        {
-            get { return _anchorMin; }
-            set { _anchorMin = value; }
-        }
+        public Vector2 anchoredPosition { get; set; }
 
-        public Vector2 anchoredPosition
-        {
-            get { return _anchoredPosition; }
-            set { _anchoredPosition = value; }
-        }
+        public Vector2 offsetMin { get; set; }
 
-        public Vector2 offsetMin
-        {
-            get { return _offsetMin; }
-            set { _offsetMin = value; }
-        }
+        public Vector2 offsetMax { get; set; }
 
-        public Vector2 offsetMax
-        {
-            get { return _offsetMax; }
-            set { _offsetMax = value; }
-        }
-
-        public Vector2 sizeDelta
-        {
-            get { return _sizeDelta; }
-            set { _sizeDelta = value; }
-        }
+        public Vector2 sizeDelta { get; set; }
 
         public Rect rect
         {
-            get { return new Rect(_sizeDelta.x, _sizeDelta.y); }
+            get { return new Rect(sizeDelta.x, sizeDelta.y); }
         }
 
         internal override void CopyFrom(Transform source)
@@ -185,11 +138,11 @@ namespace UnityEngine
             RectTransform other = source as RectTransform;
             if (!ReferenceEquals(other, null))
             {
-                _anchorMin = other._anchorMin;
-                _anchoredPosition = other._anchoredPosition;
-                _offsetMin = other._offsetMin;
-                _offsetMax = other._offsetMax;
-                _sizeDelta = other._sizeDelta;
+                anchorMin = other.anchorMin;
+                anchoredPosition = other.anchoredPosition;
+                offsetMin = other.offsetMin;
+                offsetMax = other.offsetMax;
+                sizeDelta = other.sizeDelta;
             }
         }
     }

@@ -3,14 +3,9 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        private Color _color = Color.white;
         private CanvasRenderer _canvasRenderer;
 
-        public Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public Color color { get; set; } = Color.white;
 
         // The CanvasRenderer component of the same object (added when first asked for).
         public CanvasRenderer canvasRenderer
@@ -43,14 +38,9 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        private Sprite _sprite;
         private float _fillAmount = 1f;
 
-        public Sprite sprite
-        {
-            get { return _sprite; }
-            set { _sprite = value; }
-        }
+        public Sprite sprite { get; set; }
 
         public float fillAmount
         {
@@ -84,13 +74,8 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        private bool _interactable = true;
 
-        public bool interactable
-        {
-            get { return _interactable; }
-            set { _interactable = value; }
-        }
+        public bool interactable { get; set; } = true;
     }
 
     public class Button : Selectable
@@ -123,13 +108,8 @@ namespace UnityEngine.UI
 
     public class LayoutElement : MonoBehaviour
     {
-        private float _minHeight = -1f;
 
-        public float minHeight
-        {
-            get { return _minHeight; }
-            set { _minHeight = value; }
-        }
+        public float minHeight { get; set; } = -1f;
     }
 
     public class GraphicRaycaster : MonoBehaviour
