@@ -12,6 +12,7 @@ namespace ZALNOLOR.Host
     // Plays Unity's part: loads MainScene, runs the player loop and reads one command a line from standard input.
     //   frames N                 advance N frames (0.02 s of game time each)
     //   tap PATH METHOD [ARG]    what a scene's button does: call that public method of the component at PATH
+    //                            (a step NAME#N: the N-th active child of that name)
     //                            (unless the handler's button, field <Name> of On<Name>Click, is hidden or greyed)
     //   set PATH TEXT            type TEXT into the InputField at PATH
     //   screen                   print every active Text with its object path
@@ -110,10 +111,17 @@ namespace ZALNOLOR.Host
             throw new ArgumentException("no public method " + methodName + " at " + path);
         }
 
-        // An active object by its path from a root, e.g. ViewManager/HUDView.
+        // An active object by its path from a root, e.g. ViewManager/HUDView; a step NAME#N is the N-th active child
+        // of that name (copies of a prefab share one name), NAME alone the first.
         public static GameObject Find(string path)
         {
-            var gameObject = GameObject.Find("/" + path);
+            var steps = path.Split('/');
+            var gameObject = GameObject.Find("/" + steps[0]);
+            for (int i = 1; i < steps.Length && gameObject != null; i++)
+            {
+                var step = steps[i].Split('#');
+                gameObject = LikeNamed(gameObject.transform, step[0]).ElementAtOrDefault(step.Length > 1 ? int.Parse(step[1]) - 1 : 0);
+            }
             if (gameObject == null)
             {
                 throw new ArgumentException("nothing active at " + path);
@@ -129,9 +137,20 @@ namespace ZALNOLOR.Host
                 .Select(x => PathOf(x.transform) + ": " + x.text);
         }
 
+        // The second and later of like-named objects get their #N.
         private static string PathOf(Transform transform)
         {
-            return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+            if (transform.parent == null)
+            {
+                return transform.name;
+            }
+            int n = LikeNamed(transform.parent, transform.name).IndexOf(transform.gameObject) + 1;
+            return PathOf(transform.parent) + "/" + transform.name + (n > 1 ? "#" + n : string.Empty);
+        }
+
+        private static List<GameObject> LikeNamed(Transform parent, string name)
+        {
+            return parent.Cast<Transform>().Where(x => x.name == name && x.gameObject.activeInHierarchy).Select(x => x.gameObject).ToList();
         }
     }
 }

@@ -44,7 +44,7 @@ namespace ZALNOLOR.Tests
             }
         }
 
-        // Rejected, the henchman goes back to his desk and earns henchman_upgrade earn_coin 5 * (1 + EarnBoostModifier 1)
+        // Rejected, the henchman goes back to his desk and earns henchman_upgrade earn_coin 5 * EarnBoostModifier 1
         // every 2 s and intel every 4 s, until his next trade offer takes him away again.
         [Fact]
         public void ASeatedHenchmanEarnsCoinsAndIntelAtHisPeriods()
@@ -59,7 +59,7 @@ namespace ZALNOLOR.Tests
 
                 game.Frames(250);
                 var earned = userData.UserCoin - coin;
-                Assert.True(earned >= 20 && earned % 10 == 0, "earned " + earned);
+                Assert.True(earned >= 10 && earned <= 15 && earned % 5 == 0, "earned " + earned);
                 Assert.True(userData.UserIntel >= 1);
                 Assert.Contains("ViewManager/HUDView/CoinText: " + userData.UserCoin.ToString("N0"), game.Screen());
                 game.Quit();

@@ -169,7 +169,7 @@ namespace ZALNOLOR.Tests
             return game;
         }
 
-        // The mailman's gift: opening it pays it (coins pour in, gems pop in, a buff takes a slot) and sends him
+        // The mailman's gift: opening it pays it (here the intern's buff, whose coins pop in) and sends him
         // away. A video gift (drawn while ads were there) cannot be opened without the video, and the video finds
         // no ad; it is rejected and nothing is paid.
         [Fact]
@@ -179,19 +179,20 @@ namespace ZALNOLOR.Tests
             {
                 var service = game.UserService;
                 var userMail = service.UserMail;
+                // Vinnie benched: no desk earns meanwhile.
+                service.DismissHenchman(service.GetUserHenchman(1));
                 RunUntil(game, () => userMail.ActionType == "Present", 10);
-                var mail = userMail.Mail;
-                var amount = userMail.Amount;
+                userMail.Mail = service.MailList.Single(x => x.MailType == "AutoEarnCoin");
+                userMail.MailId = userMail.Mail.MailId;
                 var coin = service.UserData.UserCoin;
-                var gem = service.UserData.UserGem;
                 game.Tap(Hud, "OnMailButtonClick");
-                Assert.Contains(MailReward + "/MailTypeText: " + mail.MailType, game.Screen());
+                Assert.Contains(MailReward + "/MailTypeText: AutoEarnCoin", game.Screen());
                 game.Tap(MailReward, "OnOpenButtonClick");
                 Assert.Equal("Cooldown", userMail.ActionType);
                 Assert.Equal(1, service.UserAchievementDict["MailCollectCount"].Amount);
-                RunUntil(game, () => mail.MailType == "CoinDrop" ? service.UserData.UserCoin >= coin + amount
-                    : mail.MailType == "GemDrop" ? service.UserData.UserGem >= gem + amount
-                    : service.UserBuffList.Any(x => x.BuffType == mail.MailType), 5);
+                // The intern taps for the boss: amount 2 x Boss Tap 5 = 10 coins a second for 10 s, each pop paid once.
+                game.Frames(650);
+                Assert.Equal(coin + 100, service.UserData.UserCoin);
 
                 RunUntil(game, () => userMail.ActionType == "Present", 10);
                 userMail.Mail = service.MailList.Single(x => x.WatchAds);

@@ -146,7 +146,7 @@ namespace ZALNOLOR.Tests
                 Assert.Same(service.GetUserHenchman(5), game.ViewManager.CharacterListView.HenchmanViewList[spot.Spot - 1].UserHenchman);
 
                 game.Tap(Menu, "OnSpotButtonClick", spot.Spot.ToString());
-                game.Tap(Element, "OnBenchButtonClick");
+                game.Tap("ViewManager/SwitchHenchmanMenuPanelView", "OnBenchButtonClick");
                 Assert.Equal(0, spot.HenchmanId);
                 Assert.Equal(2, service.IdleHenchmanList.Count);
 

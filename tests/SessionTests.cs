@@ -9,17 +9,23 @@ using ZALNOLOR.Models.DB;
 namespace ZALNOLOR.Tests
 {
     // The first launch's name and character (A2), the tutorial (L2), pause, resume and quit (A5), reset (A6) and
-    // the settings (A7), from their buttons.
+    // the settings (A7, with more games), from their buttons.
     public class SessionTests
     {
         private const string Tutorial = "ViewManager/TutorialListView/";
 
+        // A blank name is refused.
         [Fact]
         public void TheNameAndCharacterStartTheGameClockAndTheFirstIntroDialog()
         {
             using (var game = new Game())
             {
-                EnterName(game, "Zal", 2);
+                EnterName(game, " ", 2);
+                game.Tap("ViewManager/InitGamePanelView", "OnConfirmButtonClick");
+                Assert.True(game.ViewManager.InitGamePanelView.gameObject.activeSelf);
+                Assert.False(game.UserService.UserData.Inited);
+
+                Program.Find("ViewManager/InitGamePanelView/NameInputField").GetComponent<InputField>().text = "Zal";
                 Assert.Equal(0f, game.UserService.CurrentGameTime);
                 game.Tap("ViewManager/InitGamePanelView", "OnConfirmButtonClick");
                 WaitForText(game, "IntroDialog1");
@@ -71,6 +77,49 @@ namespace ZALNOLOR.Tests
                 game.Quit();
                 Assert.All(game.Saved<UserTutorial>(), x => Assert.Equal("Finished", x.ActionType));
                 Assert.Single(game.Saved<UserHenchman>(), x => x.IsOwned);
+            }
+        }
+
+        // A player past Massive Coin with every desk taken: the henchman the advisor brings finds no desk, and the
+        // tutorial's last chain (the dialog, his details, a desk) runs to its end.
+        [Fact]
+        public void AHenchmanWhoFindsNoDeskStartsTheLastTutorialChain()
+        {
+            string dataPath;
+            using (var game = Game.StartPlaying())
+            {
+                dataPath = game.DataPath;
+                foreach (var henchmanId in new[] { 2, 3, 4 })
+                {
+                    game.UserService.UnlockHenchman(game.UserService.GetUserHenchman(henchmanId));
+                }
+            }
+            using (var save = new SQLite.SQLiteConnection(System.IO.Path.Combine(dataPath, "user.gamedata"), SQLite.SQLiteOpenFlags.ReadWrite, false))
+            {
+                save.Execute("update user_tutorial set action_type = 'None' where tutorial_name in ('NinethHenchmanDialog', 'HenchmanDetailButton', 'SwitchHenchmanButton')");
+                // the advisor comes at once, the salesman (who would keep him waiting) much later
+                save.Execute("update user_recommend_henchman set action_remain_time = 1");
+                save.Execute("update user_salesman set action_remain_time = 1000");
+            }
+            using (var game = new Game(dataPath))
+            {
+                var advisor = game.UserService.UserRecommendHenchman;
+                for (var i = 0; i < 100 && advisor.ActionType != "Active"; i++)
+                {
+                    game.Frames(10);
+                }
+                game.Tap("ViewManager/HUDView", "OnRecommendHenchmanButtonClick");
+                game.Tap("ViewManager/RecommendHenchmanPanelView", "OnBuyButtonClick");
+                WaitForText(game, "NinethHenchmanDialog");
+                Assert.Contains(Tutorial + "NinethHenchmanDialog(Clone)/TutorialText: Your office is full. Let's rearrange the crew.", game.Screen());
+
+                game.Tap(Tutorial + "NinethHenchmanDialog(Clone)", "OnContinueButtonClick");
+                Assert.True(game.UserService.IsTutorialStarted("HenchmanDetailButton"));
+                game.Tap("ViewManager/HenchmanMenuPanelView", "OnHenchmanButtonClick", "5");
+                Assert.True(game.UserService.IsTutorialStarted("SwitchHenchmanButton"));
+                game.Tap("ViewManager/HenchmanMenuPanelView", "OnSpotButtonClick", "1");
+                game.Quit();
+                Assert.All(game.Saved<UserTutorial>(), x => Assert.Equal("Finished", x.ActionType));
             }
         }
 
@@ -135,6 +184,9 @@ namespace ZALNOLOR.Tests
                 Assert.Equal("FR", PlayerPrefs.GetString("language"));
                 Assert.Equal(0.4f, PlayerPrefs.GetFloat("music_volume", 1f));
                 Assert.Equal(0f, PlayerPrefs.GetFloat("sound_volume", 1f));
+
+                game.Tap("ViewManager/SettingPanelView", "OnMoreGameButtonClick");
+                Assert.True(game.ViewManager.MoreGamePanelView.gameObject.activeSelf);
             }
         }
 
@@ -143,7 +195,8 @@ namespace ZALNOLOR.Tests
         {
             using (var game = Game.StartPlaying())
             {
-                game.Tap("ProjectRoot", "ResetGame");
+                game.Tap("ViewManager/HUDView", "OnSettingButtonClick");
+                game.Tap("ViewManager/SettingPanelView", "OnResetGameButtonClick");
                 game.Frames(Game.StartFrames);
 
                 Assert.Contains(game.Screen(), x => x.StartsWith(Tutorial + "AskForNameDialog(Clone)/TutorialText: "));

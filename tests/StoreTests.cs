@@ -10,7 +10,8 @@ using ZALNOLOR.Services;
 
 namespace ZALNOLOR.Tests
 {
-    // The store (K1-K4), What's New and rate us (K5, K6), the iCloud backup (A3) and the Facebook save (A4).
+    // The store (K1-K4), What's New (K5; rate us, K6, is asked after won trades: TradeTests), the iCloud backup (A3)
+    // and the Facebook save (A4).
     // The billing answers unpaid; a paid purchase is only ever the test's own IAPManager.PayNextPurchaseForTest.
     public class StoreTests
     {
@@ -145,10 +146,9 @@ namespace ZALNOLOR.Tests
             }
         }
 
-        // At the next start What's New offers 60 gems for a Facebook login, once; rate us asks once, and "not now"
-        // thanks the player.
+        // At the next start What's New offers 60 gems for a Facebook login, once.
         [Fact]
-        public void WhatsNewGivesSixtyGemsForFacebookOnceAndRateUsAsksOnce()
+        public void WhatsNewGivesSixtyGemsForFacebookOnce()
         {
             string dataPath;
             using (var game = Game.StartPlaying())
@@ -167,22 +167,14 @@ namespace ZALNOLOR.Tests
                 whatsNew.Show();
                 whatsNew.Init();
                 Assert.False(whatsNew.FBElement.activeSelf);
-
-                game.ViewManager.ShowRateUs();
-                game.Tap("ViewManager/RateOurGamePanelView", "OnBtnNotNowClick");
-                Assert.True(game.ViewManager.ThanksForRatingPanelView.gameObject.activeSelf);
-                game.Tap("ViewManager/ThanksForRatingPanelView", "OnBtnOKClick");
-                game.ViewManager.ShowRateUs();
-                Assert.False(game.ViewManager.RateOurGamePanelView.gameObject.activeSelf);
                 game.Quit();
-                var stats = game.Saved<UserStats>().Single();
-                Assert.True(stats.FBFollowGem);
-                Assert.True(stats.RateUsPopup);
+                Assert.True(game.Saved<UserStats>().Single().FBFollowGem);
                 Assert.Equal(110, game.Saved<UserData>().Single().UserGem);
             }
         }
 
-        // A fresh install (a new data folder) that finds the backup in the cloud restores it and starts that game.
+        // Saved to iCloud from the settings: a fresh install (a new data folder) that finds the backup in the cloud
+        // restores it and starts that game.
         [Fact]
         public void AFreshInstallOffersTheICloudBackupAndRestoringItStartsThatSave()
         {
@@ -190,7 +182,10 @@ namespace ZALNOLOR.Tests
             using (var game = Game.StartPlaying())
             {
                 game.UserService.EarnGem(7);
-                SC.Resolve<CloudService>().UploadDatabaseToCloud();
+                game.Tap("ViewManager/HUDView", "OnSettingButtonClick");
+                game.Tap("ViewManager/SettingPanelView", "OnICloudButtonClick");
+                Assert.Contains("ViewManager/CloudActionPanelView/MessageText: Save your game to iCloud?", game.Screen());
+                game.Tap("ViewManager/CloudActionPanelView", "OnBtnYesClick");
                 cloudPath = Path.Combine(game.DataPath, "cloud");
             }
             var dataPath = Path.Combine(Path.GetTempPath(), "zalnolor-" + System.Guid.NewGuid().ToString("N"));

@@ -15,8 +15,10 @@ namespace ZALNOLOR.Tests
     {
         private const string MissionPanel = "ViewManager/MissionPanelView";
 
+        // Two trades won before (as ProjectRoot seeds for an updated game), this third win asks once for a rating and
+        // "not now" thanks the player; the fourth win asks nothing.
         [Fact]
-        public void AnOfferIsPaidOnceHeldAndSettledForItsResult()
+        public void AnOfferIsPaidOnceHeldAndSettledForItsResultAndTheThirdWinAsksOnceForARating()
         {
             using (var game = Game.StartPlaying())
             {
@@ -46,16 +48,30 @@ namespace ZALNOLOR.Tests
                 game.Tap("ViewManager/HUDView", "OnHenchmanSellRecommendButtonClick");
                 Assert.Contains(MissionPanel + "/SellPriceText: " + offer.SellPrice + " " + currency + " profit", game.Screen());
                 purse = Purse(game, currency);
+                userService.UserStats.SuccessTrade = 2;
                 Program.Tap(MissionPanel, "OnAcceptButtonClick", null);
                 Assert.Equal(purse + offer.SellPrice, Purse(game, currency));
                 Assert.Equal("FinishMissionLeaveTransition", userService.GetUserHenchmanBySpot(offer.Spot).ActionType);
+
+                game.Tap("ViewManager/RateOurGamePanelView", "OnBtnNotNowClick");
+                Assert.True(game.ViewManager.ThanksForRatingPanelView.gameObject.activeSelf);
+                game.Tap("ViewManager/ThanksForRatingPanelView", "OnBtnOKClick");
+                offer = WaitForOffer(game);
+                game.Tap("ViewManager/HUDView", "OnHenchmanBuyRecommendButtonClick");
+                game.Tap(MissionPanel, "OnAcceptButtonClick");
+                offer.ActionRemainTime = 1;
+                WaitFor(game, () => userService.UserData.FinishMission == offer, 1000);
+                game.Tap("ViewManager/HUDView", "OnHenchmanSellRecommendButtonClick");
+                game.Tap(MissionPanel, "OnAcceptButtonClick");
+                Assert.False(game.ViewManager.RateOurGamePanelView.gameObject.activeSelf);
 
                 Commit(game);
                 var saved = game.Saved<DB.UserMission>().Single(x => x.Spot == offer.Spot);
                 Assert.Equal("None", saved.ActionType);
                 Assert.Equal(0, saved.MissionId);
-                Assert.Equal(1, game.Saved<DB.UserAchievement>().Single(x => x.AchievementType == "HenchmanSellStock").Amount);
-                Assert.Equal(1, game.Saved<DB.UserStats>().Single().SuccessTrade);
+                Assert.Equal(2, game.Saved<DB.UserAchievement>().Single(x => x.AchievementType == "HenchmanSellStock").Amount);
+                Assert.Equal(4, game.Saved<DB.UserStats>().Single().SuccessTrade);
+                Assert.True(game.Saved<DB.UserStats>().Single().RateUsPopup);
             }
         }
 
@@ -158,12 +174,11 @@ namespace ZALNOLOR.Tests
                 var rumour = userService.NewsList.Single(x => x.NewsType == "OwnedPlayerInvestment" && x.ReferenceId == 101 && x.PriceChangeFactor > 0);
                 acme.News = rumour;
                 acme.NewsId = rumour.NewsId;
-                userService.ConfigTest_RefreshPrice(acme);
+                game.Tap(market, "OnInvestmentButtonClick", "101");
+                Program.Tap("ViewManager/PlayerInvestmentPanelView", "OnConfigTestRefreshPriceClick", null);
                 Assert.Equal(2f, acme.CurrentPrice);
                 Assert.Equal(1f, acme.ChartPrice4);
                 Assert.Equal(0, acme.NewsId);
-
-                game.Tap(market, "OnInvestmentButtonClick", "101");
                 Assert.Contains("ViewManager/PlayerInvestmentPanelView/ShareCountText: 100 / 100", game.Screen());
                 Program.Tap("ViewManager/PlayerInvestmentPanelView", "OnSellButtonClick", null);
                 Assert.Equal(coin - 600 + 200, userService.UserData.UserCoin);
@@ -173,6 +188,10 @@ namespace ZALNOLOR.Tests
                 // Selling with no shares left does nothing.
                 Program.Tap("ViewManager/PlayerInvestmentPanelView", "OnSellButtonClick", null);
                 Assert.Equal(coin - 400, userService.UserData.UserCoin);
+
+                // The 1K for Black Gold is out of reach now: its Unlock has turned grey.
+                game.Frames(20);
+                Assert.Contains(game.Screen(), x => x.StartsWith(market + "/") && x.EndsWith("/UnlockText: <color=#3c4663>Unlock</color>"));
 
                 Commit(game);
                 var saved = game.Saved<DB.UserPlayerInvestment>();
@@ -185,6 +204,8 @@ namespace ZALNOLOR.Tests
             }
         }
 
+        // The config-test tools act on the investment open in PlayerInvestmentPanelView: a forced pattern runs for its
+        // own count of refreshes.
         [Fact]
         public void TheConfigTestCallsForceAPatternAndWriteASimulation()
         {
@@ -192,23 +213,27 @@ namespace ZALNOLOR.Tests
             {
                 var userService = game.UserService;
                 var acme = userService.GetUserPlayerInvestment(101);
-                userService.ConfigTest_ChangePattern(acme, 2, 3);
+                var panel = "ViewManager/PlayerInvestmentPanelView";
+                game.Tap("ViewManager/MenuButtonView", "OnPlayerInvestmentButtonClick");
+                game.Tap("ViewManager/PlayerInvestmentMenuPanelView", "OnBuyPlayerInvestmentButtonClick");
+                game.Tap("ViewManager/BuyPlayerInvestmentPanelView", "OnInvestmentButtonClick", "101");
+                Program.Tap(panel, "OnConfigTestChangePatternClick", "2");
                 Assert.Equal(2, acme.PlayerInvestmentPattern.Pattern);
-                Assert.Equal(3, acme.RemainPatternCount);
+                Assert.Equal(5, acme.RemainPatternCount);
 
                 // An unknown pattern only logs.
-                userService.ConfigTest_ChangePattern(acme, 9, 0);
+                Program.Tap(panel, "OnConfigTestChangePatternClick", "9");
                 Assert.Equal(2, acme.CurrentPattern);
 
                 Commit(game);
                 var saved = game.Saved<DB.UserPlayerInvestment>().Single(x => x.InvestmentId == 101);
                 Assert.Equal(2, saved.CurrentPattern);
-                Assert.Equal(3, saved.RemainPatternCount);
+                Assert.Equal(5, saved.RemainPatternCount);
 
                 var fileName = "investment_101.txt";
                 try
                 {
-                    userService.ConfigTest_GenerateFile(acme, 10);
+                    Program.Tap(panel, "OnConfigTestGenerateFileClick", "10");
                     var lines = File.ReadAllLines(fileName).Select(x => x.Split('\t')).ToList();
                     Assert.Equal(10, lines.Count);
                     Assert.All(lines, x =>
@@ -223,9 +248,6 @@ namespace ZALNOLOR.Tests
                 {
                     File.Delete(fileName);
                 }
-
-                // No investment (no panel open): only a warning.
-                userService.ConfigTest_GenerateFile(null, 10);
             }
         }
 

@@ -64,6 +64,7 @@ namespace ZALNOLOR.Views
             var builder = new StringBuilder();
             foreach (var elementView in List)
             {
+                elementView.UpdateButtonBackground();
                 var userPlayerInvestment = elementView.UserPlayerInvestment;
                 var playerInvestment = userPlayerInvestment.PlayerInvestment;
                 var text = userPlayerInvestment.InvestmentId + " " + UserService.GetOtherText("PlayerInvestmentName", userPlayerInvestment.InvestmentId)

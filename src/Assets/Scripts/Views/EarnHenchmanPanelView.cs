@@ -24,6 +24,12 @@ namespace ZALNOLOR.Views
             if (isNew)
             {
                 ResultText.text = "NEW";
+
+                // Every desk taken: the tutorial shows how to rearrange the crew.
+                if (UserService.GetUserHenchmanSpot(userHenchman) == null)
+                {
+                    UserService.CheckStartTutorial(Tutorial.NinethHenchmanDialog);
+                }
             }
             else if (rewardCurrencyAmount > 0)
             {

@@ -33,6 +33,12 @@ namespace ZALNOLOR.Views
 
         public void OnConfirmButtonClick()
         {
+            if (string.IsNullOrWhiteSpace(NameInputField.text))
+            {
+                SoundManager.PlayButtonNegative();
+                return;
+            }
+
             SoundManager.PlayButtonGeneral();
 
             Close();

@@ -125,6 +125,12 @@ namespace ZALNOLOR.Views
                 SoundManager.PlayButtonSell();
                 Close();
                 UserService.AcceptFinishMission(userMission);
+
+                // A few trades won: ask once for a rating.
+                if (userMission.MissionSuccess && UserService.UserStats.SuccessTrade >= 3 && UserService.IsTutorialFinished("FinishDialog"))
+                {
+                    ViewManager.ShowRateUs();
+                }
             }
         }
 

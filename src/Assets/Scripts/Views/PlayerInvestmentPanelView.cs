@@ -82,5 +82,21 @@ namespace ZALNOLOR.Views
                 Close();
             }
         }
+
+        // The config-test tools act on the investment open here.
+        public void OnConfigTestChangePatternClick(int pattern)
+        {
+            UserService.ConfigTest_ChangePattern(UserPlayerInvestment, pattern, 0);
+        }
+
+        public void OnConfigTestRefreshPriceClick()
+        {
+            UserService.ConfigTest_RefreshPrice(UserPlayerInvestment);
+        }
+
+        public void OnConfigTestGenerateFileClick(int refreshCount)
+        {
+            UserService.ConfigTest_GenerateFile(UserPlayerInvestment, refreshCount);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Melsatra;
 using ZALNOLOR.Services;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,6 +52,37 @@ namespace ZALNOLOR.Views
             PlayerPrefs.Save();
             UpdateSettingInfo();
             SoundManager.PlayButtonGeneral();
+        }
+
+        public void OnResetGameButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+
+            GameObject.Find("ProjectRoot").GetComponent<ProjectRoot>().ResetGame();
+        }
+
+        // Asks before the save goes up to iCloud.
+        public void OnICloudButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+
+            ViewManager.CloudActionPanelView.Show();
+            ViewManager.CloudActionPanelView.Init(false, (yes) =>
+            {
+                ViewManager.CloudActionPanelView.Close(false);
+
+                if (yes)
+                {
+                    SC.Resolve<CloudService>().UploadDatabaseToCloud();
+                }
+            });
+        }
+
+        public void OnMoreGameButtonClick()
+        {
+            SoundManager.PlayButtonGeneral();
+
+            ViewManager.MoreGamePanelView.Show();
         }
 
         public override void RefreshLanguage()

@@ -5,8 +5,8 @@ using ZALNOLOR.Business;
 namespace ZALNOLOR.Views
 {
     // A benched henchman in SwitchHenchmanMenuPanelView, offered for the desk the panel was opened on.
-    // Choosing him seats him there (the desk's henchman, if any, goes to the bench); the bench button sends the
-    // desk's henchman to the bench. Neither acts on a henchman who is busy (trading, fighting, wounded, on a quest).
+    // Choosing him seats him there (the desk's henchman, if any, goes to the bench); it does not act on a henchman
+    // who is busy (trading, fighting, wounded, on a quest).
     public class SwitchHenchmanElementView : BaseElementView
     {
         public Image HenchmanHeadImage;
@@ -61,21 +61,6 @@ namespace ZALNOLOR.Views
 
             ViewManager.SwitchHenchmanMenuPanelView.Close();
             ViewManager.SwitchHenchmanMenuPanelView.RemoveElementView(UserHenchman);
-        }
-
-        public void OnBenchButtonClick()
-        {
-            var seatedHenchman = UserHenchmanSpot.UserHenchman;
-            if (seatedHenchman == null || !CanMove(seatedHenchman))
-            {
-                return;
-            }
-
-            SoundManager.PlayButtonGeneral();
-
-            UserService.DismissHenchman(seatedHenchman);
-
-            ViewManager.SwitchHenchmanMenuPanelView.Init(UserHenchmanSpot);
         }
 
         private bool CanMove(UserHenchman userHenchman)

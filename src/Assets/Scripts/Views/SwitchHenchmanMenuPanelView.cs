@@ -4,7 +4,10 @@ namespace ZALNOLOR.Views {
 		public UnityEngine.GameObject SwitchHenchmanElementPrefab;
 		public System.Collections.Generic.List<SwitchHenchmanElementView> List = new System.Collections.Generic.List<SwitchHenchmanElementView>();
 
+		private ZALNOLOR.Business.UserHenchmanSpot _targetUserHenchmanSpot;
+
 		public void Init(ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
+			_targetUserHenchmanSpot = targetUserHenchmanSpot;
 			var num = 0;
 			foreach (var userHenchman in UserService.IdleHenchmanList) {
 				var switchHenchmanElementView = System.Linq.Enumerable.FirstOrDefault(List, (x) => {
@@ -29,6 +32,17 @@ namespace ZALNOLOR.Views {
 			foreach (var switchHenchmanElementView in List) {
 				switchHenchmanElementView.UpdateHenchmanInfo();
 			}
+		}
+
+		// Sends the desk's henchman to the bench, unless he is busy (trading, fighting, wounded, on a quest).
+		public void OnBenchButtonClick() {
+			var seatedHenchman = _targetUserHenchmanSpot.UserHenchman;
+			if (seatedHenchman == null || !seatedHenchman.IsAvailable || UserService.IsHoldingMission(seatedHenchman)) {
+				return;
+			}
+			SoundManager.PlayButtonGeneral();
+			UserService.DismissHenchman(seatedHenchman);
+			Init(_targetUserHenchmanSpot);
 		}
 
 		public SwitchHenchmanElementView CreateElementView(ZALNOLOR.Business.UserHenchman userHenchman, ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {

@@ -894,8 +894,6 @@ namespace ZALNOLOR.Services
 						{
 							case BuffType.AutoEarnCoin:
 								var earnCoin = (long)Math.Round(userBuff.Amount * UserPlayerSkillDict[PlayerSkillId.BossTap].CurrentPlayerSkillUpgrade.Amount);
-								EarnCoin(earnCoin, true);
-
 								UserPlayer.PopEarnCoin = earnCoin;
 
 								break;

@@ -117,14 +117,14 @@ namespace ZALNOLOR.Services
 
 		public float GetHenchmanEarnCoin(UserHenchman userHenchman, bool withBuff = true) {
 			if (withBuff) {
-				return userHenchman.CurrentHenchmanUpgrade.EarnCoin * (1 + EarnBoostModifier(userHenchman));
+				return userHenchman.CurrentHenchmanUpgrade.EarnCoin * EarnBoostModifier(userHenchman);
 			}
 			return userHenchman.CurrentHenchmanUpgrade.EarnCoin;
 		}
 
 		public float GetHenchmanEarnIntel(UserHenchman userHenchman, bool withBuff = true) {
 			if (withBuff) {
-				return userHenchman.CurrentHenchmanUpgrade.EarnIntel * (1 + EarnBoostModifier(userHenchman));
+				return userHenchman.CurrentHenchmanUpgrade.EarnIntel * EarnBoostModifier(userHenchman);
 			}
 			return userHenchman.CurrentHenchmanUpgrade.EarnIntel;
 		}
