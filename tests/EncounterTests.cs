@@ -166,6 +166,7 @@ namespace ZALNOLOR.Tests
             var amount = 0;
             game.UserService.GachaHenchman("Coin", 0, ref text, ref amount, 2);
             game.UserService.StartQuest(game.UserService.UserQuestSlotDict[1], 60);
+            game.UserService.UserAgent.ActionRemainTime = 1;
             return game;
         }
 

@@ -97,7 +97,7 @@ INSERT INTO player_skill_level (player_skill_id, level, upgrade_currency_type, u
     (302, 1, 'Coin', 1000, 50, 0, 0),
     (302, 2, 'Coin', 4000, 100, 0, 0);
 
--- henchman and its configs: ranks 1-3 in two growth types (upgrade levels 1-3), rank odds and trade weights per rank, trade/agent/sleep cadence per number of seated henchmen, coin hire prices, three henchman skills with a row for each skill level 1-5 (a duplicate hire raises it); 5 is the advisor's pick (recommend_gem), 6 and 7 are event-only.
+-- henchman and its configs: ranks 1-3 in two growth types (upgrade levels 1-3), rank odds and trade weights per rank, trade/agent/sleep cadence per number of seated henchmen (agents 10-15 s apart: longer than the Evil Leader's 5 s walk-in after the tutorial's agent, short enough to come while a 60 s quest has 45 s left), coin hire prices, three henchman skills with a row for each skill level 1-5 (a duplicate hire raises it); 5 is the advisor's pick (recommend_gem), 6 and 7 are event-only.
 CREATE TABLE henchman (
     henchman_id integer primary key autoincrement,
     name varchar,
@@ -199,10 +199,10 @@ INSERT INTO henchman_rank_config (rank, coin_gacha_chance, gem_gacha_chance, mis
     (2, 0.3, 0.5, 50, 15, 20, 15, 0.15, 0.25, 200, 2000, 2, 4, 5),
     (3, 0.1, 0.3, 40, 20, 20, 20, 0.2, 0.3, 500, 5000, 3, 5, 5);
 INSERT INTO henchman_count_config (active_henchman_count, next_start_mission_time, next_finish_mission_time, agent_visit_period_min, agent_visit_period_max, henchman_sleep_cooldown_time) VALUES
-    (1, 5, 5, 3, 5, 20),
-    (2, 4, 4, 3, 5, 20),
-    (3, 3, 3, 3, 5, 20),
-    (4, 3, 3, 3, 5, 20);
+    (1, 5, 5, 10, 15, 20),
+    (2, 4, 4, 10, 15, 20),
+    (3, 3, 3, 10, 15, 20),
+    (4, 3, 3, 10, 15, 20);
 INSERT INTO coin_gacha_config (coin_gacha_count, gacha_coin) VALUES
     (0, 100),
     (1, 300),
