@@ -12,10 +12,10 @@ namespace ZALNOLOR.Host
     // Plays Unity's part: loads MainScene, runs the player loop and reads one command a line from standard input.
     //   frames N                 advance N frames (0.02 s of game time each)
     //   tap PATH METHOD [ARG]    what a scene's button does: call that public method of the component at PATH
-    //                            (a step NAME#N: the N-th active child of that name)
-    //                            (unless the handler's button, field <Name> of On<Name>Click, is hidden or greyed)
+    //                            (unless the handler's button, field <Name> of On<Name>Click, is hidden or greyed;
+    //                            a path step NAME#N: the N-th active child of that name)
     //   set PATH TEXT            type TEXT into the InputField at PATH
-    //   screen                   print every active Text with its object path
+    //   screen                   print every active Text with its object path (NAME#N from the second like-named on)
     //   pause | resume | quit    OnApplicationPause(true/false), OnApplicationQuit
     //   key KEY                  press a key (KeyCode, e.g. Escape: the phone's Back key) during the next frame
     public static class Program
