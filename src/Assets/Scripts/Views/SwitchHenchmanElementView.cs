@@ -39,14 +39,16 @@ namespace ZALNOLOR.Views
         {
             LevelText.text = UserHenchman.Level.ToString();
             EarnCoinText.text = Converters.ShortenNumberText((long)UserService.GetHenchmanEarnCoin(UserHenchman));
-            StatusText.text = CanMove(UserHenchman) ? string.Empty : Converters.TimerText(UserHenchman.ActionRemainTime);
-            ChooseButton.interactable = CanMove(UserHenchman);
+            var canMove = ViewManager.SwitchHenchmanMenuPanelView.CanMove(UserHenchman);
+            StatusText.text = canMove ? string.Empty : Converters.TimerText(UserHenchman.ActionRemainTime);
+            ChooseButton.interactable = canMove;
         }
 
         public void OnChooseButtonClick()
         {
+            var panel = ViewManager.SwitchHenchmanMenuPanelView;
             var seatedHenchman = UserHenchmanSpot.UserHenchman;
-            if (!CanMove(UserHenchman) || (seatedHenchman != null && !CanMove(seatedHenchman)))
+            if (!panel.CanMove(UserHenchman) || (seatedHenchman != null && !panel.CanMove(seatedHenchman)))
             {
                 return;
             }
@@ -59,13 +61,8 @@ namespace ZALNOLOR.Views
             }
             UserService.AssignHenchman(UserHenchman, UserHenchmanSpot);
 
-            ViewManager.SwitchHenchmanMenuPanelView.Close();
-            ViewManager.SwitchHenchmanMenuPanelView.RemoveElementView(UserHenchman);
-        }
-
-        private bool CanMove(UserHenchman userHenchman)
-        {
-            return userHenchman.IsAvailable && !UserService.IsHoldingMission(userHenchman);
+            panel.Close();
+            panel.RemoveElementView(UserHenchman);
         }
     }
 }

@@ -34,10 +34,15 @@ namespace ZALNOLOR.Views {
 			}
 		}
 
-		// Sends the desk's henchman to the bench, unless he is busy (trading, fighting, wounded, on a quest).
+		// A henchman who is busy (trading, fighting, wounded, on a quest) keeps his desk or his place on the bench.
+		public bool CanMove(ZALNOLOR.Business.UserHenchman userHenchman) {
+			return userHenchman.IsAvailable && !UserService.IsHoldingMission(userHenchman);
+		}
+
+		// Sends the desk's henchman to the bench.
 		public void OnBenchButtonClick() {
 			var seatedHenchman = _targetUserHenchmanSpot.UserHenchman;
-			if (seatedHenchman == null || !seatedHenchman.IsAvailable || UserService.IsHoldingMission(seatedHenchman)) {
+			if (seatedHenchman == null || !CanMove(seatedHenchman)) {
 				return;
 			}
 			SoundManager.PlayButtonGeneral();
