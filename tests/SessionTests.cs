@@ -108,6 +108,7 @@ namespace ZALNOLOR.Tests
                 {
                     game.Frames(10);
                 }
+                Assert.Equal("Active", advisor.ActionType);
                 game.Tap("ViewManager/HUDView", "OnRecommendHenchmanButtonClick");
                 game.Tap("ViewManager/RecommendHenchmanPanelView", "OnBuyButtonClick");
                 WaitForText(game, "NinethHenchmanDialog");
@@ -117,7 +118,9 @@ namespace ZALNOLOR.Tests
                 Assert.True(game.UserService.IsTutorialStarted("HenchmanDetailButton"));
                 game.Tap("ViewManager/HenchmanMenuPanelView", "OnHenchmanButtonClick", "5");
                 Assert.True(game.UserService.IsTutorialStarted("SwitchHenchmanButton"));
-                game.Tap("ViewManager/HenchmanMenuPanelView", "OnSpotButtonClick", "1");
+                // a desk whose henchman is not away or asleep
+                var spot = game.UserService.UserHenchmanSpotList.First(x => x.UserHenchman.CanSwitch);
+                game.Tap("ViewManager/HenchmanMenuPanelView", "OnSpotButtonClick", spot.Spot.ToString());
                 game.Quit();
                 Assert.All(game.Saved<UserTutorial>(), x => Assert.Equal("Finished", x.ActionType));
             }
