@@ -98,6 +98,73 @@ namespace ZALNOLOR.Tests
             Assert.Empty(UserAgentDao.GetAll());
         }
 
+        // A record removed at a commit can be created again under its key: an event, a quest slot, a henchman, a
+        // decoration, a quest and a player skill.
+        [Fact]
+        public void ARemovedRecordCanBeCreatedAgainUnderItsKey()
+        {
+            UserEventDao.GetAll();
+            UserQuestSlotDao.GetAll();
+            UserHenchmanDao.GetAll();
+            UserDecorationDao.GetAll();
+            UserQuestDao.GetAll();
+            UserPlayerSkillDao.GetAll();
+            var userEvent = new ZALNOLOR.Business.UserEvent { EventId = 1 };
+            var userQuestSlot = new ZALNOLOR.Business.UserQuestSlot { Slot = 1, ActionType = "Cooldown" };
+            var userHenchman = new ZALNOLOR.Business.UserHenchman { HenchmanId = 1, Level = 1 };
+            var userDecoration = new ZALNOLOR.Business.UserDecoration { DecorationId = 1 };
+            var userQuest = new ZALNOLOR.Business.UserQuest { QuestId = 1, ActionType = "Active" };
+            var userPlayerSkill = new ZALNOLOR.Business.UserPlayerSkill { PlayerSkillId = 101, Level = 1 };
+            Action create = () =>
+            {
+                userEvent.Create();
+                userQuestSlot.Create();
+                userHenchman.Create();
+                userDecoration.Create();
+                userQuest.Create();
+                userPlayerSkill.Create();
+            };
+            create();
+            userEvent.Remove();
+            userQuestSlot.Remove();
+            userHenchman.Remove();
+            userDecoration.Remove();
+            userQuest.Remove();
+            userPlayerSkill.Remove();
+            Commit();
+
+            create();
+            Commit();
+            _database.Disconnect();
+            _database.Connect();
+            Assert.Single(UserEventDao.GetAll());
+            Assert.Equal("Cooldown", UserQuestSlotDao.GetAll().Single().ActionType);
+            Assert.Equal(1, UserHenchmanDao.GetAll().Single().Level);
+            Assert.Single(UserDecorationDao.GetAll());
+            Assert.Equal("Active", UserQuestDao.GetAll().Single().ActionType);
+            Assert.Equal(1, UserPlayerSkillDao.GetAll().Single().Level);
+        }
+
+        // An object saved with no row yet is written at the commit.
+        [Fact]
+        public void AnObjectSavedWithNoRowIsWrittenAtTheCommit()
+        {
+            UserEventDao.GetAll();
+            new ZALNOLOR.Business.UserEvent { EventId = 2, BonusCollected = true }.Save();
+            Commit();
+            _database.Disconnect();
+            _database.Connect();
+
+            Assert.True(UserEventDao.GetAll().Single().BonusCollected);
+        }
+
+        private void Commit()
+        {
+            _database.Connection.BeginTransaction();
+            _unitOfWork.Commit();
+            _database.Connection.Commit();
+        }
+
         private class TableName
         {
             public string name { get; set; }

@@ -22,7 +22,7 @@ namespace Melsatra.Data
             }
             else
             {
-                Connection.Update(dataAccessObject);
+                Connection.InsertOrReplace(dataAccessObject);
             }
         }
 

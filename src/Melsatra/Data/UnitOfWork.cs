@@ -52,7 +52,7 @@ namespace Melsatra.Data
                     }
                     else
                     {
-                        connection.Update(dataAccessObject);
+                        connection.InsertOrReplace(dataAccessObject);
                     }
                 }
                 _order.Clear();

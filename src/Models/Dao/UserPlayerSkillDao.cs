@@ -58,6 +58,7 @@ namespace ZALNOLOR.Models
         public static void Remove(this BUserPlayerSkill userPlayerSkill)
         {
             Map(userPlayerSkill).Remove();
+            _dbObjectDictionary.Remove(userPlayerSkill.PlayerSkillId);
         }
     }
 }

@@ -58,6 +58,7 @@ namespace ZALNOLOR.Models
         public static void Remove(this BUserQuest userQuest)
         {
             Map(userQuest).Remove();
+            _dbObjectDictionary.Remove(userQuest.QuestId);
         }
     }
 }

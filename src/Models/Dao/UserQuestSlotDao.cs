@@ -62,6 +62,7 @@ namespace ZALNOLOR.Models
         public static void Remove(this BUserQuestSlot userQuestSlot)
         {
             Map(userQuestSlot).Remove();
+            _dbObjectDictionary.Remove(userQuestSlot.Slot);
         }
     }
 }

@@ -43,6 +43,7 @@ namespace ZALNOLOR.Models {
 
         public static void Remove(this Business.UserDecoration userDecoration) {
             Map(userDecoration).Remove();
+            _dbObjectDictionary.Remove(userDecoration.DecorationId);
         }
     }
 }

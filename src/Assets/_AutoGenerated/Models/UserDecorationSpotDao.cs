@@ -47,6 +47,7 @@ namespace ZALNOLOR.Models {
 
         public static void Remove(this Business.UserDecorationSpot userDecorationSpot) {
             Map(userDecorationSpot).Remove();
+            _dbObjectDictionary.Remove(userDecorationSpot.UserDecorationSpotId);
         }
     }
 }

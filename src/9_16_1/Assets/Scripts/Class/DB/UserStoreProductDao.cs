@@ -48,6 +48,7 @@ namespace ZALNOLOR.Models {
 		public static void Remove(this Business.UserStoreProduct userStoreProduct)
 		{
 			Map(userStoreProduct).Remove ();
+			_dbObjectDictionary.Remove (userStoreProduct.StoreProductId);
 		}
 	}
 

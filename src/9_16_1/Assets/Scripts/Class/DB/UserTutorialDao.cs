@@ -55,6 +55,7 @@ namespace ZALNOLOR.Models {
 		public static void Remove(this Business.UserTutorial userTutorial)
 		{
 			Map(userTutorial).Remove ();
+			_dbObjectDictionary.Remove (userTutorial.TutorialName);
 		}
 	}
 

@@ -50,6 +50,7 @@ namespace ZALNOLOR.Models{
         public static void Remove(this ZALNOLOR.Business.UserEvent userEvent){
             var dbUserEvent = Map(userEvent);
             dbUserEvent.Remove();
+            _dbObjectDictionary.Remove(userEvent.EventId);
         }
         #endregion
     }

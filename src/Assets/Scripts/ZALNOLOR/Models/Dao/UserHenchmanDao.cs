@@ -70,6 +70,7 @@ namespace ZALNOLOR.Models{
         public static void Remove(this ZALNOLOR.Business.UserHenchman userHenchman){
             var dbUserHenchman = Map(userHenchman);
             dbUserHenchman.Remove();
+            _dbObjectDictionary.Remove(userHenchman.HenchmanId);
         }
         #endregion
     }
