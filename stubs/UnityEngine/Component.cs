@@ -105,5 +105,10 @@ namespace UnityEngine
         {
             PlayerLoop.AddInvoke(this, methodName, time);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            PlayerLoop.CancelInvokes(this, methodName);
+        }
     }
 }

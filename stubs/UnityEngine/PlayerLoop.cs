@@ -417,9 +417,9 @@ namespace UnityEngine
             Invokes.Add(new InvokeCall { Owner = owner, MethodName = methodName, Time = Time.time + delay });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner)
+        internal static void CancelInvokes(MonoBehaviour owner, string methodName = null)
         {
-            Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner));
+            Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
         }
 
         private static void RunInvokes()

@@ -78,7 +78,7 @@ public class ImageAnimator : MonoBehaviour
             this.Loop = loop;
             CurrentAnimation = animation;
             Playing = true;
-            CurrentFrame = startFrame;
+            CurrentFrame = startFrame % animation.Frames.Length;
             Image.sprite = animation.Frames[CurrentFrame];
 			Image.SetNativeSize();
 
@@ -145,6 +145,7 @@ public class ImageAnimator : MonoBehaviour
         } 
 
         CurrentAnimation = null;
+        Playing = false;
     }
 
     void NextFrame(Animation animation)

@@ -14,7 +14,7 @@ namespace ZALNOLOR.Views
         private Action _callback;
 
         // amount: callers pass int, long or float (StoreProduct.Amount); earnType: an EarnType value.
-        public void Init(string currencyType, float amount, string earnType, Action callback = null)
+        public void Init(string currencyType, double amount, string earnType, Action callback = null)
         {
             _callback = callback;
 

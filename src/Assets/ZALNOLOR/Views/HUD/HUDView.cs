@@ -158,7 +158,7 @@ namespace ZALNOLOR.Views
 			OnRecommendHenchmanActionTypeChanged();
 
 			// 오프라인 코인
-			AddDisposable(PropertyWeakSubscription.Subscribe<UserData, int>(UserData, () => UserData.OfflineVaultCoin, OnOfflineVaultCoinChanged));
+			AddDisposable(PropertyWeakSubscription.Subscribe<UserData, long>(UserData, () => UserData.OfflineVaultCoin, OnOfflineVaultCoinChanged));
 			OnOfflineVaultCoinChanged();
 
 			// 액티브 리더
@@ -916,7 +916,7 @@ namespace ZALNOLOR.Views
 			// 번들 상품 획득 처리 후 정보 사용
 			List<StoreProductBundle> storeProductBundleList = UserService.GetStoreProductBundleList(storeProductId);
 			StoreProductBundle storeProductBundle = storeProductBundleList.FirstOrDefault(x => x.HenchmanId > 0);
-			UserService.EarnUserStoreProductBundle(UserStoreProductBundle.StoreProductId);
+			UserService.EarnUserStoreProductBundle(storeProductId);
 
 			// 신규 용병 추가 처리
 			if (storeProductBundle != null)

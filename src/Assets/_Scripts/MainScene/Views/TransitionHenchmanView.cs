@@ -73,7 +73,7 @@ namespace ZALNOLOR.Views
                     AssignFacing(FACE_RIGHT);
                     CharacterAnimator.Play("StandIdleBack");
                     
-                    EffectManager.BubbleTextEffect(CharacterAnimator.transform.position, UserService.GetHenchmanText("QuestStartBubble", UserHenchman.HenchmanId));
+                    EffectManager.BubbleTextEffect(CharacterAnimator.transform.position, UserService.GetHenchmanText("QuestStartBubble", henchmanId));
                     Invoke("PlayQuestStartTransition", 2.0f);
                     
                     break;
@@ -108,8 +108,8 @@ namespace ZALNOLOR.Views
                     if(UserHenchman.ActionType == TransitionType.QuestStartTransition) {
                         UserService.UpdateHenchmanAction(UserHenchman, "QuestStart");
                         UserService.UpdateShouldTopoSort();
-                        ClearAnimation();
                     }
+                    ClearAnimation();
                 });
             } else {
                 
@@ -124,6 +124,7 @@ namespace ZALNOLOR.Views
             
                 if(_currentTransitionType == TransitionType.QuestStartTransition) {
                     StopAllCoroutines();
+                    CancelInvoke("PlayQuestStartTransition");
                     
                     if(UserHenchman.ActionType == TransitionType.QuestStartTransition) {
                         UserService.UpdateHenchmanAction(UserHenchman, "QuestStart");
