@@ -131,6 +131,7 @@ namespace ZALNOLOR.Tests
                 Assert.Contains(Event + "/ItemListText: 1 Henchman 6 Frankie Rare -\n2 Decoration 7 Event Orchid Common -\n", game.Screen());
 
                 game.UserService.EarnPhaseToken(15);
+                Assert.True(game.UserService.CanSpendCurrency("PhaseToken", 15));
                 for (var pull = 0; pull < 5 && !game.Screen().Contains(Event + "/BonusText: 7 Bruno ready"); pull++)
                 {
                     game.Tap(Event, "OnGachaButtonClick");

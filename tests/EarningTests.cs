@@ -101,6 +101,20 @@ namespace ZALNOLOR.Tests
             }
         }
 
+        // A late game's vault cap, 3 billion coins, is past an int's range: 41 years away fill it to the coin.
+        [Fact]
+        public void ALateGameVaultFillsPastAnIntsRange()
+        {
+            using (var game = Game.StartPlaying())
+            {
+                game.UserService.UserPlayerSkillDict[102].CurrentPlayerSkillUpgrade.Amount = 3000000000;
+                Away(game, 1300000000);
+                Assert.Equal(3000000000, game.UserService.UserData.OfflineVaultCoin);
+                game.Quit();
+                Assert.Equal(3000000000, game.Saved<UserData>().Single().OfflineVaultCoin);
+            }
+        }
+
         // A locked skill, one the player cannot pay for and one at its last level are refused; Boss Tap 101 level 2
         // costs 100 coins and unlocks Informants 103 (needs 101 Lv.2), which costs intel the player has not got.
         [Fact]

@@ -80,6 +80,27 @@ namespace ZALNOLOR.Tests
             }
         }
 
+        // The top leader (3) beaten at once leaves a next target above every leader's: the next is the top one again.
+        [Fact]
+        public void TheTopEvilLeaderBeatenAtOnceComesBackAsTheTop()
+        {
+            using (var game = Game.StartPlaying())
+            {
+                var evilLeader = game.UserService.UserEvilLeader;
+                CallEvilLeader(game);
+                evilLeader.Index = 3;
+                evilLeader.RequireAmount = 2000;
+                game.UserService.UpdateEvilLeaderAmount(2000);
+                Assert.True(evilLeader.NextRequireAmount > 2000);
+
+                RunUntil(game, () => evilLeader.ActionType == "Cooldown", 15);
+                evilLeader.ActionRemainTime = 1;
+                RunUntil(game, () => evilLeader.ActionType == "ComeTransition", 5);
+                Assert.Equal(3, evilLeader.Index);
+                Assert.Equal(2000, evilLeader.RequireAmount);
+            }
+        }
+
         // Giving up while he is there is a failure: no success counted, the HUD shows the failure, and the next
         // leader is not harder (index 1 cannot go down).
         [Fact]

@@ -143,7 +143,7 @@ namespace ZALNOLOR.Tests
                 game.UserService.UserData.SignOutTime = DateTime.Now.AddSeconds(-600);
                 PlayerLoop.SendToAll("OnApplicationPause", false);
                 game.Frames(5);
-                int vault = game.UserService.UserData.OfflineVaultCoin;
+                long vault = game.UserService.UserData.OfflineVaultCoin;
                 Assert.True(vault > 0);
                 Assert.True(game.ViewManager.HUDView.OfflineVaultButton.gameObject.activeSelf);
                 game.Quit();

@@ -142,6 +142,25 @@ namespace ZALNOLOR.Tests
             }
         }
 
+        // Past the first trades, which are always won, the result is rolled on the mission zone of the henchman's
+        // accuracy; with no zone at exactly that accuracy, the nearest one is rolled on.
+        [Fact]
+        public void PastTheFirstTradesTheResultIsRolledOnTheNearestMissionZone()
+        {
+            using (var game = Game.StartPlaying())
+            {
+                var userService = game.UserService;
+                userService.GetUserAchievement("HenchmanSellStock").Amount = userService.InitialConfig.InitialMissionProfitCount + 1;
+                var henchman = userService.ActiveHenchmanList.Single();
+                var accuracies = new[] { userService.GetInvestmentAccuracy(henchman), userService.GetResourceAccuracy(henchman), userService.GetBlueprintAccuracy(henchman) };
+                userService.MissionZoneList.RemoveAll(x => accuracies.Contains(x.Accuracy));
+
+                var offer = WaitForOffer(game);
+                Assert.InRange(offer.FinishZone, 1, 4);
+                Assert.Equal((long)(offer.BuyPrice * userService.GetMissionZoneMultiplier(offer.FinishZone)), offer.SellPrice);
+            }
+        }
+
         [Fact]
         public void InvestmentsAreUnlockedBoughtAndSoldThroughTheirPanels()
         {

@@ -339,7 +339,7 @@ INSERT INTO event_item (event_id, event_item_type, reference_id, rarity, weight)
     (1, 'Decoration', 7, 'Common', 50),
     (1, 'Henchman', 7, 'Bonus', 0);
 
--- evil_leader / agent / mail: coin targets by index 1-3 (step limits keep the next leader within 1-3; row 4, at long max, only makes the next-leader lookup always find a row), a tutorial-only agent 1 and agent 2 for the quests' continent (as quick and sharp as a henchman: a fair fight), and the mailman's gifts (coins, gems, two buffs, a video gem mail).
+-- evil_leader / agent / mail: coin targets by index 1-3 (step limits keep the next leader within 1-3), a tutorial-only agent 1 and agent 2 for the quests' continent (as quick and sharp as a henchman: a fair fight), and the mailman's gifts (coins, gems, two buffs, a video gem mail).
 CREATE TABLE evil_leader (
     "index" integer primary key autoincrement,
     require_amount bigint,
@@ -375,8 +375,7 @@ CREATE TABLE mail (
 INSERT INTO evil_leader ("index", require_amount, step_up_limit) VALUES
     (1, 100, 1),
     (2, 500, 1),
-    (3, 2000, 0),
-    (4, 9223372036854775807, 0);
+    (3, 2000, 0);
 INSERT INTO agent (agent_id, name, continent, health_min_multiplier, health_max_multiplier, combat_min_multiplier, combat_max_multiplier, hit_period, crit_chance, payout_currency_type, payout_currency_amount, weight, prerequisite_quest_id, tutorial_only) VALUES
     (1, 'Rookie Agent', 'Asia', 0.5, 0.6, 0.3, 0.4, 0.8, 0.05, 'Gem', 5, 0, 0, 1),
     (2, 'Agent Smith', 'Asia', 0.8, 1.2, 0.8, 1.2, 0.5, 0.15, 'Gem', 10, 10, 0, 0);

@@ -105,7 +105,7 @@ namespace ZALNOLOR.Models.DB
 			set;
 		}
 		[ Column( "offline_vault_coin" ) ]
-		public System.Int32 OfflineVaultCoin
+		public System.Int64 OfflineVaultCoin
 		{
 			get;
 			set;

@@ -69,6 +69,10 @@ namespace ZALNOLOR.Services
 			int total = GetContinentTotalQuestCount (continent);
 			int completed = GetContinentCompleteQuestCount (continent);
 
+			if (total == 0) {
+				return 0;
+			}
+
 			return ((float)completed / (float)total);
 		}
 
@@ -269,6 +273,7 @@ namespace ZALNOLOR.Services
 					userQuestSlot.UserQuestTaskList [i].QuestTask = null;
 					userQuestSlot.UserQuestTaskList [i].QuestTaskId = 0;
 					userQuestSlot.UserQuestTaskList [i].Value = 0;
+					UserQuestTaskDao.Save (userQuestSlot.UserQuestTaskList [i]);
 				}
 			}
 		}

@@ -93,11 +93,11 @@ namespace ZALNOLOR.Services
 			PushNews("BuyDecoration", true, 0, 0, 0, decoration.DecorationId);
 			if (decoration.CurrencyType == "Coin")
 			{
-				UpdateStatsAction("DecorationCoinSpent", decoration.CurrencyAmount);
+				UpdateStatsAction("DecorationCoinSpent", fromSalesman ? GetDecorationDiscountPrice(decoration) : decoration.CurrencyAmount);
 			}
 			else if (decoration.CurrencyType == "Gem")
 			{
-				UpdateStatsAction("DecorationGemSpent", decoration.CurrencyAmount);
+				UpdateStatsAction("DecorationGemSpent", fromSalesman ? GetDecorationDiscountPrice(decoration) : decoration.CurrencyAmount);
 			}
 		}
 

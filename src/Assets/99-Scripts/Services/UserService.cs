@@ -31,8 +31,8 @@ namespace ZALNOLOR.Services
 
             if (completed)
             {
-                var evilLeader = EvilLeaderList.FirstOrDefault(x => x.RequireAmount >= UserEvilLeader.NextRequireAmount);
-                index = UnityEngine.Random.Range(evilLeader.Index, evilLeader.Index + GetGeneralConfig("EvilLeaderIndexUp") + 1);
+                var evilLeader = EvilLeaderList.FirstOrDefault(x => x.RequireAmount >= UserEvilLeader.NextRequireAmount) ?? EvilLeaderList.Last();
+                index = Math.Min(UnityEngine.Random.Range(evilLeader.Index, evilLeader.Index + GetGeneralConfig("EvilLeaderIndexUp") + 1), EvilLeaderList.Last().Index);
             }
             else
             {

@@ -81,7 +81,8 @@ namespace ZALNOLOR.Services
 			Melsatra.iCloudService.iCloudService.Instance.AddDataToCloud(data, (result) =>
 			{
 				// save last cloud saved date
-				PlayerPrefs.SetString("last_cloud_save_date", strDate);
+				if (result)
+					PlayerPrefs.SetString("last_cloud_save_date", strDate);
 
 				if(callback != null)
 					callback(result);

@@ -533,6 +533,8 @@ namespace ZALNOLOR.Services
                 switch (CurrentLanguage)
                 {
                     case "EN":
+                    case "FR":
+                    case "Russian":
                         return _scheduleNotification.TextEN;
                     case "zhTW":
                         return _scheduleNotification.TextZHTW;

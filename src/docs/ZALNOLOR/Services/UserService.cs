@@ -84,6 +84,8 @@ namespace ZALNOLOR.Services
                     return UserData.UserGem >= amount;
                 case "Intel":
                     return UserData.UserIntel >= amount;
+                case "PhaseToken":
+                    return UserData.UserPhaseToken >= amount;
                 
             }
             return false;
@@ -404,7 +406,7 @@ namespace ZALNOLOR.Services
             var offlineVaultCoinMax = UserPlayerSkillDict[102].CurrentPlayerSkillUpgrade.Amount * OfflineCoinModifier;
             var offlineVaultCoinInc = activeHenchmanEarnCoinPerSecond * elapsedOfflineGameTime;
 
-            var newOfflineVaultCoin = (int)Math.Min(offlineVaultCoinMax, UserData.OfflineVaultCoin + offlineVaultCoinInc);
+            var newOfflineVaultCoin = (long)Math.Min(offlineVaultCoinMax, UserData.OfflineVaultCoin + offlineVaultCoinInc);
             if (newOfflineVaultCoin > 0)
             {
                 UserData.OfflineVaultCoin = newOfflineVaultCoin;

@@ -23,6 +23,7 @@ namespace ZALNOLOR.Services
 					UserEvilLeader.ActionType == UserEvilLeaderAction.LeaveTransition ||
 					UserSalesman.ActionType == UserSalesmanAction.ComeTransition ||
 					UserSalesman.ActionType == UserSalesmanAction.LeaveTransition ||
+					UserAgent.ActionType == UserAgentAction.ComeTransition ||
 					UserAgent.ActionType == UserAgentAction.FightTransition ||
 					UserAgent.ActionType == UserAgentAction.AgentWinTransition ||
 					UserAgent.ActionType == UserAgentAction.HenchmanWinTransition ||

@@ -211,7 +211,7 @@ namespace ZALNOLOR.Services
 									}
                                     var agents = AgentDict.Values.Where(x => x.Continent == currentContinent && !x.TutorialOnly);
                                     int sum = agents.Sum(x => x.Weight);
-                                    int rnd = UnityEngine.Random.Range(0, sum + 1);
+                                    int rnd = UnityEngine.Random.Range(1, sum + 1);
                                     foreach (var agent in agents)
                                     {
 										if (rnd <= agent.Weight)

@@ -368,7 +368,7 @@ namespace ZALNOLOR.Services
 				case "Idle":
 					return UnityEngine.Random.Range(6, 8);
 				case "IdleStop":
-					return UnityEngine.Random.Range(3, 4);
+					return UnityEngine.Random.Range(3, 5);
 				case "IdleFrenzy":
 					return 5;
 				default:

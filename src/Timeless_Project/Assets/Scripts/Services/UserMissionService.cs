@@ -46,6 +46,7 @@ namespace ZALNOLOR.Services
 			MissionZone missionZone = GetMissionZone(accuracy);
 			if (missionZone == null) {
 				Debug.LogWarning ("Cant find missionzone, accuracy = " + accuracy);
+				missionZone = MissionZoneList.OrderBy(x => Math.Abs(x.Accuracy - accuracy)).First();
 			}
 			Debug.Log("random mission zone with accuracy: " + accuracy);
 			if (randomValue <= missionZone.Zone1) {

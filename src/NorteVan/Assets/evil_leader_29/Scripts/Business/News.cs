@@ -38,7 +38,7 @@ namespace ZALNOLOR.Business
     {
         public const string PlayerName = "[PLAYER_NAME]";
         public const string HenchmanName = "[HENCHMAN_NAME]";
-        public const string InvestmentName = "[INVESTMENT_NAME";
+        public const string InvestmentName = "[INVESTMENT_NAME]";
         public const string InvestmentAmount = "[INVESTMENT_AMOUNT]";
     }
 }

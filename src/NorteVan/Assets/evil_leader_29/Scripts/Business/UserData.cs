@@ -82,8 +82,8 @@ namespace ZALNOLOR.Business
         public int NewsRemainTime { get; set; }
         public int HenchmanSleepRemainTime { get; set; }
         public int AdsGemRemainTime { get; set; }
-        private int _OfflineVaultCoin;
-        public int OfflineVaultCoin
+        private long _OfflineVaultCoin;
+        public long OfflineVaultCoin
         {
             get
             {
