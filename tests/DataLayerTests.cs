@@ -51,9 +51,7 @@ namespace ZALNOLOR.Tests
 
             userAgent.ActionType = "ComeTransition";
             userAgent.Save();
-            _database.Connection.BeginTransaction();
-            _unitOfWork.Commit();
-            _database.Connection.Commit();
+            Commit();
 
             _database.Disconnect();
             _database.Connect();
@@ -71,9 +69,7 @@ namespace ZALNOLOR.Tests
             _unitOfWork.Commit();
 
             _unitOfWork.Connection = _database.Connection;
-            _database.Connection.BeginTransaction();
-            _unitOfWork.Commit();
-            _database.Connection.Commit();
+            Commit();
             _database.Disconnect();
             _database.Connect();
 
