@@ -370,7 +370,7 @@ namespace ZALNOLOR.Services
 		public void GachaEventItemCompensation(ref string currencyType, ref int currencyAmount)
 		{
 			currencyType = "Gem";
-			currencyAmount = NEWS_RECORD_COUNT;
+			currencyAmount = 10;
 		}
 
 		public bool CanCollectEventBonusItem(EventData eventData)

@@ -267,7 +267,7 @@ namespace ZALNOLOR.Services
 								break;
 						}
 					}
-					else if (UserEvilLeader.ActionRemainTime % NEWS_RECORD_COUNT == 0)
+					else if (UserEvilLeader.ActionRemainTime % 10 == 0)
 					{
 						UserEvilLeaderDao.Save(UserEvilLeader);
 					}
@@ -313,7 +313,7 @@ namespace ZALNOLOR.Services
 							break;
 					}
 				}
-				else if (UserSalesman.ActionRemainTime % NEWS_RECORD_COUNT == 0)
+				else if (UserSalesman.ActionRemainTime % 10 == 0)
 				{
 					UserSalesmanDao.Save(UserSalesman);
 				}
@@ -408,7 +408,7 @@ namespace ZALNOLOR.Services
 								break;
 						}
 					}
-					else if (UserAgent.ActionRemainTime % NEWS_RECORD_COUNT == 0)
+					else if (UserAgent.ActionRemainTime % 10 == 0)
 					{
 						UserAgentDao.Save(UserAgent);
 					}
@@ -792,7 +792,7 @@ namespace ZALNOLOR.Services
 						}
 					}
 
-					if (userPlayerInvestment.RemainRefreshTime % NEWS_RECORD_COUNT == 0)
+					if (userPlayerInvestment.RemainRefreshTime % 10 == 0)
 					{
 						UserPlayerInvestmentDao.Save(userPlayerInvestment);
 					}

@@ -51,7 +51,7 @@ namespace ZALNOLOR.Services
             }
             spot.EarnCurrencyRemainTime = spot.Decoration.EarnCooldownTime;
           }
-          if ((spot.EarnCurrencyRemainTime % NEWS_RECORD_COUNT) == 0)
+          if ((spot.EarnCurrencyRemainTime % 10) == 0)
           {
             UserDecorationSpotDao.Save(spot);
           }
