@@ -206,9 +206,9 @@ namespace ZALNOLOR.Services
         public void ResetGemTapCount()
         {
             UserData.CurrentGemTapCount = 0;
-            if (UserPlayerSkillDict[104].Level > 0)
+            if (UserPlayerSkillDict[PlayerSkillId.EarnGem].Level > 0)
             {
-                UserData.RewardGemTapCount = (int)Math.Round(UnityEngine.Random.Range(GetGeneralConfig("GemTapCountMin"), GetGeneralConfig("GemTapCountMax") + 1) * (1 - (UserPlayerSkillDict[104].CurrentPlayerSkillUpgrade.Amount / 100f)));
+                UserData.RewardGemTapCount = (int)Math.Round(UnityEngine.Random.Range(GetGeneralConfig("GemTapCountMin"), GetGeneralConfig("GemTapCountMax") + 1) * (1 - (UserPlayerSkillDict[PlayerSkillId.EarnGem].CurrentPlayerSkillUpgrade.Amount / 100f)));
             }
             else
             {
@@ -292,9 +292,9 @@ namespace ZALNOLOR.Services
         public void ResetIntelTapCount()
         {
             UserData.CurrentIntelTapCount = 0;
-            if (UserPlayerSkillDict[103].Level > 0)
+            if (UserPlayerSkillDict[PlayerSkillId.EarnIntel].Level > 0)
             {
-                UserData.RewardIntelTapCount = (int)Math.Round(UnityEngine.Random.Range(GetGeneralConfig("IntelTapCountMin"), GetGeneralConfig("IntelTapCountMax") + 1) * (1 - (UserPlayerSkillDict[103].CurrentPlayerSkillUpgrade.Amount / 100f)));
+                UserData.RewardIntelTapCount = (int)Math.Round(UnityEngine.Random.Range(GetGeneralConfig("IntelTapCountMin"), GetGeneralConfig("IntelTapCountMax") + 1) * (1 - (UserPlayerSkillDict[PlayerSkillId.EarnIntel].CurrentPlayerSkillUpgrade.Amount / 100f)));
             }
             else
             {
@@ -403,7 +403,7 @@ namespace ZALNOLOR.Services
             if (elapsedOfflineGameTime < 300) return;
             
             var activeHenchmanEarnCoinPerSecond = GetActiveHenchmanEarnCoinPerSecond(false);
-            var offlineVaultCoinMax = UserPlayerSkillDict[102].CurrentPlayerSkillUpgrade.Amount * OfflineCoinModifier;
+            var offlineVaultCoinMax = UserPlayerSkillDict[PlayerSkillId.OfflineCoinCap].CurrentPlayerSkillUpgrade.Amount * OfflineCoinModifier;
             var offlineVaultCoinInc = activeHenchmanEarnCoinPerSecond * elapsedOfflineGameTime;
 
             var newOfflineVaultCoin = (long)Math.Min(offlineVaultCoinMax, UserData.OfflineVaultCoin + offlineVaultCoinInc);

@@ -197,7 +197,7 @@ namespace ZALNOLOR.Services
             UserMission userMission = GetUserMission(userHenchman);
 			if (mission.MissionType == "Stock") {
 				if (mission.CurrencyType == "Coin") {
-					userMission.BuyPrice = (long)(UnityEngine.Random.Range(rankConfig.MissionMinCoinPortion, rankConfig.MissionMaxCoinPortion) * Math.Max(UserData.UserCoin, 100));
+					userMission.BuyPrice = (long)(UnityEngine.Random.Range(rankConfig.MissionMinCoinPortion, rankConfig.MissionMaxCoinPortion) * Math.Max(UserData.UserCoin, BASE_USER_COIN));
 				} else {
 					userMission.BuyPrice = UnityEngine.Random.Range(rankConfig.MissionMinBuyInGem, rankConfig.MissionMaxBuyInGem + 1);
 				}
@@ -213,7 +213,7 @@ namespace ZALNOLOR.Services
 				userMission.FinishZone = GetRandomMissionZone(GetResourceAccuracy(userHenchman));
 				userMission.Resource = GetPlayerInvestment(mission.ResourceId);
 			} else if (mission.MissionType == "Blueprint") {
-				userMission.BuyPrice = (long)(mission.BlueprintCoinPortion * Math.Max(UserData.UserCoin, 100));
+				userMission.BuyPrice = (long)(mission.BlueprintCoinPortion * Math.Max(UserData.UserCoin, BASE_USER_COIN));
 				userMission.FinishZone = GetRandomMissionZone(GetBlueprintAccuracy(userHenchman));
 				userMission.Decoration = GetDecoration(mission.DecorationId);
 			}

@@ -614,14 +614,14 @@ namespace ZALNOLOR.Services
             }
 
             //Update current boss tap
-            if (userPlayerSkill.PlayerSkillId == 101)
+            if (userPlayerSkill.PlayerSkillId == PlayerSkillId.BossTap)
             {
                 UpdateCurrentEarnCoin();
             }
 
             switch (userPlayerSkill.PlayerSkillId)
             {
-                case 101:
+                case PlayerSkillId.BossTap:
                     UpdateQuestTask("UpgradeBossTap", 1);
                     break;
                 case 301:
@@ -652,7 +652,7 @@ namespace ZALNOLOR.Services
                 return;
             }
 
-            if (userPlayerSkill.PlayerSkillId == 101)      //boss tap
+            if (userPlayerSkill.PlayerSkillId == PlayerSkillId.BossTap)      //boss tap
             {
                 if (UserPlayer.ActionType == "Idle")
                 {
@@ -677,12 +677,12 @@ namespace ZALNOLOR.Services
 
                 UserPlayerSkillDao.Save(userPlayerSkill);
 
-                if (userPlayerSkill.PlayerSkillId == 201) //massive coin
+                if (userPlayerSkill.PlayerSkillId == PlayerSkillId.MassiveCoin) //massive coin
                 {
                     CheckFinishTutorial("MassiveCoinButton");
                     UpdateAchievementAmount("MassiveCoinCount", 1);
                 }
-                else if (userPlayerSkill.PlayerSkillId == 202)
+                else if (userPlayerSkill.PlayerSkillId == PlayerSkillId.HenchmanBuff)
                 {
                     foreach (var spot in UserHenchmanSpotList)
                     {
@@ -704,7 +704,7 @@ namespace ZALNOLOR.Services
                 {
                     switch (userPlayerSkill.PlayerSkillId)
                     {
-                        case 201:   //massive coin
+                        case PlayerSkillId.MassiveCoin:   //massive coin
                             {
                                 if (userPlayerSkill.ActionType == "Active")
                                 {
@@ -750,12 +750,12 @@ namespace ZALNOLOR.Services
         public void UpdateCurrentEarnCoin()
         {
             var buffAmount = GetUserBuffAmount("MajorTrade");
-            _currentBossTap = (long)Math.Round(UserPlayerSkillDict[101].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + buffAmount));
+            _currentBossTap = (long)Math.Round(UserPlayerSkillDict[PlayerSkillId.BossTap].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + buffAmount));
 
             var userBuff = UserBuffList.FirstOrDefault(x => x.BuffType == "CoinHold" && x.RemainTime > 0);
             if (userBuff != null)
             {
-                _currentCoinHold = (int)Math.Round(UserPlayerSkillDict[101].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + buffAmount) * userBuff.Amount / 10f);
+                _currentCoinHold = (int)Math.Round(UserPlayerSkillDict[PlayerSkillId.BossTap].CurrentPlayerSkillUpgrade.Amount * (BossTapModifier + buffAmount) * userBuff.Amount / 10f);
             }
         }
 

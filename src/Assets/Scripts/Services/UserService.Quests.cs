@@ -181,7 +181,7 @@ namespace ZALNOLOR.Services
 					this.UserQuestSlotDict.Add (item.Slot, userQuestSlot);
 					userQuestSlot.QuestSlot = item;
 					userQuestSlot.UserQuestTaskList = new List<UserQuestTask> ();
-					for (int i = 1; i <= 4; i++) {
+					for (int i = 1; i <= QUEST_TASK_COUNT; i++) {
 						var userQuestTask = new UserQuestTask
   						{ 
 							Slot = item.Slot,
@@ -243,7 +243,7 @@ namespace ZALNOLOR.Services
 				userQuestSlot.HenchmanId = userHenchman.HenchmanId;
 				userQuestSlot.Quest = nextQuest;
 				var questTaskList = GetQuestTaskList (userQuestSlot.Quest);
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i < QUEST_TASK_COUNT; i++) {
 					if (i < questTaskList.Count) {
 						userQuestSlot.UserQuestTaskList [i].QuestTask = questTaskList [i];
 						userQuestSlot.UserQuestTaskList [i].QuestTaskId = userQuestSlot.UserQuestTaskList [i].QuestTask.QuestTaskId;
@@ -269,7 +269,7 @@ namespace ZALNOLOR.Services
 				userQuestSlot.QuestId = 0;
 				UserQuestSlotDao.Save (userQuestSlot);
 
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i < QUEST_TASK_COUNT; i++) {
 					userQuestSlot.UserQuestTaskList [i].QuestTask = null;
 					userQuestSlot.UserQuestTaskList [i].QuestTaskId = 0;
 					userQuestSlot.UserQuestTaskList [i].Value = 0;
@@ -302,7 +302,7 @@ namespace ZALNOLOR.Services
 
 				if (userQuestSlot.DynamicQuest != null) {
 					var questTaskList = GetQuestTaskList (userQuestSlot.DynamicQuest);
-					for (int i = 0; i < 4; i++) {
+					for (int i = 0; i < QUEST_TASK_COUNT; i++) {
 						if (i < questTaskList.Count) {
 							userQuestSlot.UserQuestTaskList [i].QuestTask = questTaskList [i];
 							userQuestSlot.UserQuestTaskList [i].QuestTaskId = userQuestSlot.UserQuestTaskList [i].QuestTask.QuestTaskId;

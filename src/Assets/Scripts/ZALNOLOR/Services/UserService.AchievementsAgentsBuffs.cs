@@ -116,7 +116,7 @@ namespace ZALNOLOR.Services
 
 		public long GetMaxCoin()
 		{
-            return Math.Max(100, UserAchievementDict["MaxCoin"].Amount);
+            return Math.Max(BASE_USER_COIN, UserAchievementDict["MaxCoin"].Amount);
 		}
 
 		private object _npcLock = new object();
@@ -575,9 +575,9 @@ namespace ZALNOLOR.Services
         public float EarnBoostModifier(UserHenchman userHenchman)
         {
             float value = 1;
-			if (UserPlayerSkillDict[202].CurrentPlayerSkillUpgrade != null && UserPlayerSkillDict[202].ActionType == "Active")
+			if (UserPlayerSkillDict[PlayerSkillId.HenchmanBuff].CurrentPlayerSkillUpgrade != null && UserPlayerSkillDict[PlayerSkillId.HenchmanBuff].ActionType == "Active")
 			{
-				value += UserPlayerSkillDict[202].CurrentPlayerSkillUpgrade.Amount / 100f;
+				value += UserPlayerSkillDict[PlayerSkillId.HenchmanBuff].CurrentPlayerSkillUpgrade.Amount / 100f;
 			}
 			value += _earnBoostUp.ContainsKey(userHenchman.HenchmanId) ? _earnBoostUp[userHenchman.HenchmanId] : 0;
 			value += _earnBoostUpGroup;
@@ -647,9 +647,9 @@ namespace ZALNOLOR.Services
         public float AccuracyModifier(UserHenchman userHenchman)
         {
             float value = _accuracyUp.ContainsKey(userHenchman.HenchmanId) ? _accuracyUp[userHenchman.HenchmanId] : 0;
-			if (UserPlayerSkillDict[203].Level > 0 && UserPlayerSkillDict[203].ActionType == "Active")
+			if (UserPlayerSkillDict[PlayerSkillId.HenchmanAccuracy].Level > 0 && UserPlayerSkillDict[PlayerSkillId.HenchmanAccuracy].ActionType == "Active")
 			{
-				value += UserPlayerSkillDict[203].CurrentPlayerSkillUpgrade.Amount / 100f;
+				value += UserPlayerSkillDict[PlayerSkillId.HenchmanAccuracy].CurrentPlayerSkillUpgrade.Amount / 100f;
 			}
 			return value;
         }
