@@ -656,7 +656,7 @@ namespace ZALNOLOR.Services
 									.Count() > 1)
 								{
 									idleHenchman = ActiveHenchmanList
-										.Where(x => !IsHoldingMission(x) && x.HenchmanId != _lastBuyRecommendHenchmanId && (x.ActionType == UserHenchmanAction.Idle || x.ActionType == UserHenchmanAction.IdleFrenzy || x.ActionType == UserHenchmanAction.IdleStop))
+										.Where(x => !IsHoldingMission(x) && x.HenchmanId != _lastStartMissionHenchmanId && (x.ActionType == UserHenchmanAction.Idle || x.ActionType == UserHenchmanAction.IdleFrenzy || x.ActionType == UserHenchmanAction.IdleStop))
 										.OrderBy(x => UnityEngine.Random.value)
 										.FirstOrDefault();
 								}
@@ -673,7 +673,7 @@ namespace ZALNOLOR.Services
 									var mission = GetRandomMission(idleHenchman.Henchman.Rank);
 									if (mission != null)
 									{
-										_lastBuyRecommendHenchmanId = idleHenchman.HenchmanId;
+										_lastStartMissionHenchmanId = idleHenchman.HenchmanId;
 
 										StartMission(mission, idleHenchman);
 									}

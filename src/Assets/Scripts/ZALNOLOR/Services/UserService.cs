@@ -313,7 +313,7 @@ namespace ZALNOLOR.Services
         private int _massiveCount;
         private int _tapCountPerSecond;
 
-        private int _lastBuyRecommendHenchmanId;
+        private int _lastStartMissionHenchmanId;
 
         // server time
         private float _serverTime;
