@@ -561,7 +561,7 @@ namespace ZALNOLOR.Services
             }
         }
 
-        public bool AbsEnabled { get { return AdsService != null && AdsService.HasAds(ZALNOLORApplicationDetails.CurrentDetails.DefaultAdZoneKey); } }
+        public bool AdsEnabled { get { return AdsService != null && AdsService.HasAds(ZALNOLORApplicationDetails.CurrentDetails.DefaultAdZoneKey); } }
 
         [Preload]
         public List<Mail> MailList
@@ -627,7 +627,7 @@ namespace ZALNOLOR.Services
                     UserMailDao.Save(UserMail);
                     break;
                 case "Present":
-                    if (!AbsEnabled || noAds)
+                    if (!AdsEnabled || noAds)
                     {
                         //no ads version
                         var mailNoAdsTotalWeight = MailList.Where(x => !x.WatchAds).Sum(x => x.Weight);

@@ -89,7 +89,7 @@ namespace ZALNOLOR.Views
 
             SoundManager.PlayButtonGeneral();
 
-            if (!UserService.AbsEnabled)
+            if (!UserService.AdsEnabled)
             {
                 ViewManager.AlertPanelView.Show();
                 ViewManager.AlertPanelView.Init(UserService.GetUIText("NoAdsAvailableText"));
