@@ -471,7 +471,7 @@ namespace ZALNOLOR.Services
 		public void UpdateGlobalFlags()
 		{
 			UpdateWakeUpHenchmanPeriod();
-			UpdateCanFinishAgent();
+			UpdateHasIdleActiveHenchman();
 			UpdateCanStartMission();
 			UpdateCanFinishMission();
 			UpdateHasQuestStarted();
@@ -514,7 +514,7 @@ namespace ZALNOLOR.Services
 			);
 		}
 
-		public void UpdateCanFinishAgent()
+		public void UpdateHasIdleActiveHenchman()
 		{
 			HasIdleActiveHenchman = ActiveHenchmanList.Any(x => x.ActionType == "Idle" || x.ActionType == "IdleFrenzy" || x.ActionType == "IdleStop");
 		}

@@ -395,13 +395,13 @@ namespace ZALNOLOR.Services
 			UpdateWakeUpHenchmanPeriod();
 			UpdateCanStartMission();
 			UpdateCanFinishMission();
-			UpdateCanFinishAgent();
+			UpdateHasIdleActiveHenchman();
 		}
 
 		public void OnHenchmanAvailabilityChanged() {
 			UpdateCanStartMission();
 			UpdateCanFinishMission();
-			UpdateCanFinishAgent();
+			UpdateHasIdleActiveHenchman();
 		}
 
 		#endregion
