@@ -99,8 +99,8 @@ namespace ZALNOLOR.Services
 				totalWeight += rankConfig.MissionResourceWeight;
 				resourceAvailable = true;
 			}
-			Mission blueprintMissionAvailable = MissionList.Where(x => x.MissionType == "Blueprint" && !HasEnoughBlueprintCount(x.DecorationId) && IsQuestRewarded(GetDecoration(x.DecorationId).PrerequisiteQuestId)).OrderBy(x => UnityEngine.Random.value).FirstOrDefault();
-			if (blueprintMissionAvailable != null) {
+			Mission blueprintMission = MissionList.Where(x => x.MissionType == "Blueprint" && !HasEnoughBlueprintCount(x.DecorationId) && IsQuestRewarded(GetDecoration(x.DecorationId).PrerequisiteQuestId)).OrderBy(x => UnityEngine.Random.value).FirstOrDefault();
+			if (blueprintMission != null) {
 				totalWeight += rankConfig.MissionBlueprintWeight;
 			}
 
@@ -119,7 +119,7 @@ namespace ZALNOLOR.Services
 				}
 				randomIndex -= rankConfig.MissionResourceWeight;
 			}
-			return blueprintMissionAvailable;
+			return blueprintMission;
 		}
 
 

@@ -408,8 +408,8 @@ namespace ZALNOLOR.Services
 				{
 				case "GiveResource":
 				case "HaveStock":
-					var allocationInvestmentEvil = GetUserPlayerInvestment ((int)task.QuestTask.ReferenceValue);
-					if (allocationInvestmentEvil.ShareCount >= GetMaxShareCount (allocationInvestmentEvil.PlayerInvestment)) {
+					var allocationInvestment = GetUserPlayerInvestment ((int)task.QuestTask.ReferenceValue);
+					if (allocationInvestment.ShareCount >= GetMaxShareCount (allocationInvestment.PlayerInvestment)) {
 						count++;
 					}
 					break;
@@ -511,14 +511,14 @@ namespace ZALNOLOR.Services
 				switch (item.QuestTask.TaskType) 
 				{
 				case "GiveResource":
-					var allocationInvestmentEvil = GetUserPlayerInvestment ((int)item.QuestTask.ReferenceValue);
+					var allocationInvestment = GetUserPlayerInvestment ((int)item.QuestTask.ReferenceValue);
 					// reset allocation investment
-					if (allocationInvestmentEvil != null) {
-						allocationInvestmentEvil.ShareCount = 0;
-						UserPlayerInvestmentDao.Save (allocationInvestmentEvil);
-						if (this.OwnedPlayerInvestmentList.Any (x => x.InvestmentId == allocationInvestmentEvil.InvestmentId)) 
+					if (allocationInvestment != null) {
+						allocationInvestment.ShareCount = 0;
+						UserPlayerInvestmentDao.Save (allocationInvestment);
+						if (this.OwnedPlayerInvestmentList.Any (x => x.InvestmentId == allocationInvestment.InvestmentId)) 
 						{
-							this.OwnedPlayerInvestmentList.Remove (allocationInvestmentEvil);
+							this.OwnedPlayerInvestmentList.Remove (allocationInvestment);
 						}
 					}
 					break;
