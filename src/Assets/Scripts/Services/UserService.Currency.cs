@@ -394,9 +394,9 @@ namespace ZALNOLOR.Services
         }
         
         // Internals.
-        public void UpdateFingerDown(bool flag)
+        public void UpdateFingerDown(bool fingerDown)
         {
-            _fingerDown = flag;
+            _fingerDown = fingerDown;
         }
         public void UpdateOfflineVaultCoin(float elapsedOfflineGameTime)
         {

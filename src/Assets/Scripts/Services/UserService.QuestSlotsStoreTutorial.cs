@@ -969,10 +969,10 @@ namespace ZALNOLOR.Services
 		/// <summary>
 		/// Updates the should send stats.
 		/// </summary>
-		/// <param name="flag">If set to <c>true</c> flag.</param>
-		public void UpdateShouldSendStats(bool flag)
+		/// <param name="shouldSendStats">If set to <c>true</c> should send stats.</param>
+		public void UpdateShouldSendStats(bool shouldSendStats)
 		{
-			_ShouldSendStats = flag;
+			_ShouldSendStats = shouldSendStats;
 		}
 
 		public bool ShouldTopoSort
