@@ -61,18 +61,18 @@ namespace ZALNOLOR.Services
 
 		public void InitUserAchievement()
 		{
-			foreach(Achievement a in AchievementList)
+			foreach(Achievement achievement in AchievementList)
 			{
-				if (!UserAchievementDict.ContainsKey(a.AchievementType))
+				if (!UserAchievementDict.ContainsKey(achievement.AchievementType))
 				{
                     UserAchievement ua = new UserAchievement()
                     {
-                        AchievementType = a.AchievementType,
+                        AchievementType = achievement.AchievementType,
                         Rating = 0,
                         Amount = 0,
                     };
                     UserAchievementDao.Create(ua);
-                    UserAchievementDict.Add(a.AchievementType, ua);
+                    UserAchievementDict.Add(achievement.AchievementType, ua);
 					ua.Achievement = GetAchievement(ua.AchievementType, ua.Rating);
 				}
 			}
