@@ -5,7 +5,7 @@ namespace ZALNOLOR.Services
 {
     public class TapjoyService
     {
-        private string _temp = string.Empty;
+        private string _eventNameWithValue = string.Empty;
 
         public TapjoyService()
         {
@@ -26,9 +26,9 @@ namespace ZALNOLOR.Services
 
         public void TrackEvent(string eventName, int bonusValue)
         {
-            _temp = eventName + bonusValue.ToString("D3");
-            Debug.Log(string.Format("Tapjoy Log: {0}", _temp));
-            TapjoyUnity.Tapjoy.TrackEvent(_temp, 0);
+            _eventNameWithValue = eventName + bonusValue.ToString("D3");
+            Debug.Log(string.Format("Tapjoy Log: {0}", _eventNameWithValue));
+            TapjoyUnity.Tapjoy.TrackEvent(_eventNameWithValue, 0);
         }
 
         public void HandleConnectSuccess()
