@@ -270,7 +270,7 @@ namespace ZALNOLOR.Services
 		public EventItem GachaEventItem(EventData eventData, ref UserHenchman userHenchman, ref UserDecoration userDecoration, ref bool duplicateEventItem)
 		{
 			duplicateEventItem = false;
-			int distinctRange = UnityEngine.Random.Range((int)GetGeneralConfig("DistinctGachaEventItemMin"), (int)GetGeneralConfig("DistinctGachaEventItemMax") + 1);
+			int distinctRange = UnityEngine.Random.Range(GetGeneralConfig("DistinctGachaEventItemMin"), GetGeneralConfig("DistinctGachaEventItemMax") + 1);
 			List<EventItem> eventItemPool = null;
 			if (UserData.EventGachaDuplicateCount >= distinctRange)
 			{

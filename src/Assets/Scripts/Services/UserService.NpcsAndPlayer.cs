@@ -278,7 +278,7 @@ namespace ZALNOLOR.Services
                                     UserSalesman.DecorationId = winner.Decoration.DecorationId;
                                     var minD = (int)Mathf.Round(UserSalesman.Decoration.SalesmanMinDiscount * 10);
                                     var maxD = (int)Mathf.Round(UserSalesman.Decoration.SalesmanMaxDiscount * 10);
-                                    UserSalesman.Discount = (float)UnityEngine.Random.Range(minD, maxD + 1) * 0.1f;
+                                    UserSalesman.Discount = UnityEngine.Random.Range(minD, maxD + 1) * 0.1f;
                                     UserSalesman.ActionRemainTime = GetGeneralConfig("SalesmanPeriod");
                                     UserSalesman.ActionType = "Active";
                                     UserSalesmanDao.Save(UserSalesman);

@@ -73,7 +73,7 @@ namespace ZALNOLOR.Services
 				return 0;
 			}
 
-			return ((float)completed / (float)total);
+			return ((float)completed / total);
 		}
 
 		public bool IsContinentQuestFinished(string continent){

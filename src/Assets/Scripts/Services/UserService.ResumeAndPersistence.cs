@@ -256,9 +256,9 @@ namespace ZALNOLOR.Services
             if (!fromPause)
             {
               UpdateHenchmanAction(userHenchman, "Idle");
-              userHenchman.EarnCoinRemainTime = (int)(System.Math.Round((double)(userHenchman.Henchman.EarnCoinPeriod * EarnCoinPeriodModifier(userHenchman))));
-              userHenchman.EarnIntelRemainTime = (int)(System.Math.Round((double)(userHenchman.Henchman.EarnIntelPeriod * EarnCoinPeriodModifier(userHenchman))));
-              userHenchman.EarnGemRemainTime = (int)(System.Math.Round((double)(userHenchman.Henchman.EarnGemPeriod * EarnCoinPeriodModifier(userHenchman))));
+              userHenchman.EarnCoinRemainTime = (int)(System.Math.Round(userHenchman.Henchman.EarnCoinPeriod * EarnCoinPeriodModifier(userHenchman)));
+              userHenchman.EarnIntelRemainTime = (int)(System.Math.Round(userHenchman.Henchman.EarnIntelPeriod * EarnCoinPeriodModifier(userHenchman)));
+              userHenchman.EarnGemRemainTime = (int)(System.Math.Round(userHenchman.Henchman.EarnGemPeriod * EarnCoinPeriodModifier(userHenchman)));
             }
             break;
           case "AgentWin":
@@ -348,11 +348,11 @@ namespace ZALNOLOR.Services
             {
               if (userPlayerInvestment.PlayerInvestment.InvestmentType == "Stock")
               {
-                userPlayerInvestment.RemainRefreshTime = (int)(System.Math.Round((double)(newValue * StockRefreshPeriodModifier)));
+                userPlayerInvestment.RemainRefreshTime = (int)(System.Math.Round(newValue * StockRefreshPeriodModifier));
               }
               else if (userPlayerInvestment.PlayerInvestment.InvestmentType == "Resource")
               {
-                userPlayerInvestment.RemainRefreshTime = (int)(System.Math.Round((double)(newValue * ResourceRefreshPeriodModifier)));
+                userPlayerInvestment.RemainRefreshTime = (int)(System.Math.Round(newValue * ResourceRefreshPeriodModifier));
               }
             }
             else
@@ -795,7 +795,7 @@ namespace ZALNOLOR.Services
       {
         var property = PreloadPropertyList[i];
         MethodInfo getMethod = property.GetGetMethod(true);
-        getMethod.Invoke((object)this, null);
+        getMethod.Invoke(this, null);
         yield return (float)i / total;
       }
       yield return 1.0f;
