@@ -16,8 +16,7 @@ namespace ZALNOLOR.Services
 
 		public bool IsVideoAvailable()
 		{
-			bool adPlayable = false;
-			return adPlayable;
+			return false;
 		}
 
 		public bool PlayVideo()

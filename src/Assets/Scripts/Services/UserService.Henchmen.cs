@@ -291,9 +291,7 @@ namespace ZALNOLOR.Services
 						}
 						break;
 					case "IdleFrenzy":
-						float result = userHenchman.Henchman.FrenzyChance * FrenzyModifier(userHenchman);
-						int time = GetHenchmanAnimationTime("IdleFrenzy");
-						userHenchman.ActionRemainTime = (int) Math.Round(time * FrenzyModifier(userHenchman));
+						userHenchman.ActionRemainTime = (int) Math.Round(GetHenchmanAnimationTime("IdleFrenzy") * FrenzyModifier(userHenchman));
 						userHenchman.ActionType = actionType;
 						break;
 					case "IdleStop":
