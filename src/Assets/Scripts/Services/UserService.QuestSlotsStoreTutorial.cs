@@ -68,11 +68,11 @@ namespace ZALNOLOR.Services
 					if (userQuestSlot.DynamicQuest.GemReward > 0) EarnGem(userQuestSlot.DynamicQuest.GemReward);
 					if (userQuestSlot.DynamicQuest.PhaseTokenReward > 0) EarnPhaseToken(userQuestSlot.DynamicQuest.PhaseTokenReward);
 					
-					string henchmanName = string.Empty;
-					int henchmanRemainTime = 0;
+					string rewardCurrencyType = string.Empty;
+					int rewardCurrencyAmount = 0;
 					if (userQuestSlot.DynamicQuest.RewardHenchmanId > 0)
 					{
-						GachaHenchman(string.Empty, 0, ref henchmanName, ref henchmanRemainTime, userQuestSlot.DynamicQuest.RewardHenchmanId);
+						GachaHenchman(string.Empty, 0, ref rewardCurrencyType, ref rewardCurrencyAmount, userQuestSlot.DynamicQuest.RewardHenchmanId);
 					}
 				}
 
