@@ -261,15 +261,15 @@ namespace ZALNOLOR.Services
                                 var total = UserDecorationDict.Values.Where(x => !x.IsOwned && x.Decoration.SalesmanWeight > 0 && !IsEventItem(x.Decoration)).Sum(x => x.Decoration.SalesmanWeight);
                                 var random = UnityEngine.Random.value * total;
                                 var winner = default(UserDecoration);
-                                foreach (var user in UserDecorationDict.Values.Where(x => !x.IsOwned && x.Decoration.SalesmanWeight > 0 && !IsEventItem(x.Decoration)))
+                                foreach (var userDecoration in UserDecorationDict.Values.Where(x => !x.IsOwned && x.Decoration.SalesmanWeight > 0 && !IsEventItem(x.Decoration)))
                                 {
-                                    if (random <= user.Decoration.SalesmanWeight)
+                                    if (random <= userDecoration.Decoration.SalesmanWeight)
                                     {
-                                        winner = user;
+                                        winner = userDecoration;
                                         break;
                                     }
 
-                                    random -= user.Decoration.SalesmanWeight;
+                                    random -= userDecoration.Decoration.SalesmanWeight;
                                 }
 
                                 if (winner != null)

@@ -511,8 +511,8 @@ namespace ZALNOLOR.Services
 										}
 										else
 										{
-											var random = userHenchman.Henchman.FrenzyChance * FrenzyModifier(userHenchman);
-											if (random >= UnityEngine.Random.value && IsTutorialFinished(Tutorial.FinishDialog))
+											var frenzyChance = userHenchman.Henchman.FrenzyChance * FrenzyModifier(userHenchman);
+											if (frenzyChance >= UnityEngine.Random.value && IsTutorialFinished(Tutorial.FinishDialog))
 											{
 												UpdateHenchmanAction(userHenchman, UserHenchmanAction.IdleFrenzy);
 											}
