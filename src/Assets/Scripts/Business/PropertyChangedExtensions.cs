@@ -4,12 +4,12 @@ namespace ZALNOLOR.Business
 
     public static class PropertyChangedExtensions
     {
-        public static void RaisePropertyChanged(this INotifyPropertyChanged obj, string propertyName, PropertyChangedEventHandler propertyChanged)
+        public static void RaisePropertyChanged(this INotifyPropertyChanged sender, string propertyName, PropertyChangedEventHandler propertyChanged)
         {
             PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
             if (propertyChanged != null)
             {
-                propertyChanged(obj, e);
+                propertyChanged(sender, e);
             }
         }
     }
