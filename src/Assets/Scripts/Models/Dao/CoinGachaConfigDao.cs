@@ -11,13 +11,13 @@ namespace ZALNOLOR.Models
 {
     public static class CoinGachaConfigDao
     {
-        private static ZALNOLOR.Business.CoinGachaConfig Map(ZALNOLOR.Models.DB.CoinGachaConfig CoinGachaConfig)
+        private static ZALNOLOR.Business.CoinGachaConfig Map(ZALNOLOR.Models.DB.CoinGachaConfig coinGachaConfig)
         {
             var businessCoinGacha = new ZALNOLOR.Business.CoinGachaConfig()
             {
-                CoinGachaConfigId = CoinGachaConfig.CoinGachaConfigId,
-                CoinGachaCount = CoinGachaConfig.CoinGachaCount,
-                GachaCoin = CoinGachaConfig.GachaCoin
+                CoinGachaConfigId = coinGachaConfig.CoinGachaConfigId,
+                CoinGachaCount = coinGachaConfig.CoinGachaCount,
+                GachaCoin = coinGachaConfig.GachaCoin
             };
             return businessCoinGacha;
         }

@@ -100,19 +100,19 @@ namespace ZALNOLOR.Models {
 			return ret.Select(Map);
 		}
 
-		public static void Create(this Business.UserStats userData) {
-			var UserStats = Map(userData);
-			UserStats.Create();
-			_dbObject = UserStats;
-			userData.UserStatsId = UserStats.UserStatsId;
+		public static void Create(this Business.UserStats userStats) {
+			var dbUserStats = Map(userStats);
+			dbUserStats.Create();
+			_dbObject = dbUserStats;
+			userStats.UserStatsId = dbUserStats.UserStatsId;
 		}
 
-		public static void Save(this Business.UserStats userData) {
-			Map(userData).Save();
+		public static void Save(this Business.UserStats userStats) {
+			Map(userStats).Save();
 		}
 
-		public static void Remove(this Business.UserStats userData) {
-			Map(userData).Remove();
+		public static void Remove(this Business.UserStats userStats) {
+			Map(userStats).Remove();
 		}
 	}
 
