@@ -13,7 +13,7 @@ namespace ZALNOLOR.Models
 	{
         private static ZALNOLOR.Business.Achievement Map(ZALNOLOR.Models.DB.Achievement achievement)
         {
-            var businessAchievement = new ZALNOLOR.Business.Achievement()
+            return new ZALNOLOR.Business.Achievement()
             {
                 AchievementId = achievement.AchievementId,
                 SocialAchievementId = achievement.SocialAchievementId,
@@ -25,15 +25,13 @@ namespace ZALNOLOR.Models
                 RewardType = achievement.RewardType,
                 RewardAmount = achievement.RewardAmount
             };
-            return businessAchievement;
         }
 
         public static IEnumerable<ZALNOLOR.Business.Achievement> GetAll()
         {
-            var achievements = IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.Achievement>()
+            return IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.Achievement>()
                 .ToList()
                 .Select(Map);
-            return achievements;
         }
 	}
 }

@@ -13,7 +13,7 @@ namespace ZALNOLOR.Models
     {
         private static ZALNOLOR.Business.Agent Map(ZALNOLOR.Models.DB.Agent agent)
         {
-            var businessAgent = new ZALNOLOR.Business.Agent()
+            return new ZALNOLOR.Business.Agent()
             {
                 AgentId = agent.AgentId,
                 Name = agent.Name,
@@ -30,15 +30,13 @@ namespace ZALNOLOR.Models
                 PrerequisiteQuestId = agent.PrerequisiteQuestId,
                 TutorialOnly = agent.TutorialOnly,
             };
-            return businessAgent;
         }
 
         public static IEnumerable<ZALNOLOR.Business.Agent> GetAll()
         {
-            var agents = IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.Agent>()
+            return IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.Agent>()
                 .ToList()
                 .Select(Map);
-            return agents;
         }
     }
 }

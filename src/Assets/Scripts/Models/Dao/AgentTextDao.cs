@@ -13,7 +13,7 @@ namespace ZALNOLOR.Models
     {
         private static ZALNOLOR.Business.AgentText Map(ZALNOLOR.Models.DB.AgentText agentText)
         {
-            var businessAgentText = new ZALNOLOR.Business.AgentText()
+            return new ZALNOLOR.Business.AgentText()
             {
                 AgentTextId = agentText.AgentTextId,
                 AgentId = agentText.AgentId,
@@ -24,15 +24,13 @@ namespace ZALNOLOR.Models
                 TextFrench = agentText.TextFrench,
                 TextRussian = agentText.TextRussian
             };
-            return businessAgentText;
         }
 
         public static IEnumerable<ZALNOLOR.Business.AgentText> GetAll()
         {
-            var agentTexts = IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.AgentText>()
+            return IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.AgentText>()
                 .ToList()
                 .Select(Map);
-            return agentTexts;
         }
     }
 }

@@ -13,21 +13,19 @@ namespace ZALNOLOR.Models
     {
         private static ZALNOLOR.Business.CoinGachaConfig Map(ZALNOLOR.Models.DB.CoinGachaConfig coinGachaConfig)
         {
-            var businessCoinGacha = new ZALNOLOR.Business.CoinGachaConfig()
+            return new ZALNOLOR.Business.CoinGachaConfig()
             {
                 CoinGachaConfigId = coinGachaConfig.CoinGachaConfigId,
                 CoinGachaCount = coinGachaConfig.CoinGachaCount,
                 GachaCoin = coinGachaConfig.GachaCoin
             };
-            return businessCoinGacha;
         }
 
         public static IEnumerable<ZALNOLOR.Business.CoinGachaConfig> GetAll()
         {
-            var CoinGachaConfig = IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.CoinGachaConfig>()
+            return IDataAccessObjectExtensionMethods.Connection.Table<ZALNOLOR.Models.DB.CoinGachaConfig>()
                 .ToList()
                 .Select(Map);
-            return CoinGachaConfig;
         }
     }
 }

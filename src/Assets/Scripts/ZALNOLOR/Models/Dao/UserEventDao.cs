@@ -19,12 +19,10 @@ namespace ZALNOLOR.Models{
             return dbUserEvent;
         }
         private static ZALNOLOR.Business.UserEvent Map(UserEvent userEvent){
-            var businessUserEvent = new ZALNOLOR.Business.UserEvent(){
+            return new ZALNOLOR.Business.UserEvent(){
                 EventId = userEvent.EventId,
                 BonusCollected = userEvent.BonusCollected
             };
-            
-            return businessUserEvent;
         }
         #endregion
 
@@ -43,13 +41,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserEvent userEvent){
-            var dbUserEvent = Map(userEvent);
-            dbUserEvent.Save();
+            Map(userEvent).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserEvent userEvent){
-            var dbUserEvent = Map(userEvent);
-            dbUserEvent.Remove();
+            Map(userEvent).Remove();
             _dbObjectDictionary.Remove(userEvent.EventId);
         }
         #endregion

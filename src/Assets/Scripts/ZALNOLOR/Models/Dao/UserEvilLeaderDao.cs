@@ -24,7 +24,7 @@ namespace ZALNOLOR.Models{
             return dbUserEvilLeader;
         }
         private static ZALNOLOR.Business.UserEvilLeader Map(UserEvilLeader userEvilLeader){
-            var businessUserEvilLeader = new ZALNOLOR.Business.UserEvilLeader(){
+            return new ZALNOLOR.Business.UserEvilLeader(){
                 UserEvilLeaderId = userEvilLeader.UserEvilLeaderId,
                 Index = userEvilLeader.Index,
 				Amount = userEvilLeader.Amount,
@@ -33,8 +33,6 @@ namespace ZALNOLOR.Models{
 				ActionRemainTime = userEvilLeader.ActionRemainTime,
 				NextRequireAmount = userEvilLeader.NextRequireAmount
             };
-            
-            return businessUserEvilLeader;
         }
         #endregion
 
@@ -53,13 +51,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserEvilLeader userEvilLeader){
-            var dbUserEvilLeader = Map(userEvilLeader);
-            dbUserEvilLeader.Save();
+            Map(userEvilLeader).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserEvilLeader userEvilLeader){
-            var dbUserEvilLeader = Map(userEvilLeader);
-            dbUserEvilLeader.Remove();
+            Map(userEvilLeader).Remove();
         }
         #endregion
     }

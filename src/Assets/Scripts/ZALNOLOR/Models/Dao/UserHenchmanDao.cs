@@ -29,7 +29,7 @@ namespace ZALNOLOR.Models{
             return dbUserHenchman;
         }
         private static ZALNOLOR.Business.UserHenchman Map(UserHenchman userHenchman){
-            var businessUserHenchman = new ZALNOLOR.Business.UserHenchman(){
+            return new ZALNOLOR.Business.UserHenchman(){
                 HenchmanId = userHenchman.HenchmanId,
                 Level = userHenchman.Level,
 				SkillLevel = userHenchman.SkillLevel,
@@ -43,8 +43,6 @@ namespace ZALNOLOR.Models{
 				IsOwned = userHenchman.IsOwned,
 				IsNew = userHenchman.IsNew
             };
-            
-            return businessUserHenchman;
         }
         #endregion
 
@@ -63,13 +61,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserHenchman userHenchman){
-            var dbUserHenchman = Map(userHenchman);
-            dbUserHenchman.Save();
+            Map(userHenchman).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserHenchman userHenchman){
-            var dbUserHenchman = Map(userHenchman);
-            dbUserHenchman.Remove();
+            Map(userHenchman).Remove();
             _dbObjectDictionary.Remove(userHenchman.HenchmanId);
         }
         #endregion

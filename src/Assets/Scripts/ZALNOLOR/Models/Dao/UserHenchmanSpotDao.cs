@@ -21,14 +21,12 @@ namespace ZALNOLOR.Models{
             return dbUserHenchmanSpot;
         }
         private static ZALNOLOR.Business.UserHenchmanSpot Map(UserHenchmanSpot userHenchmanSpot){
-            var businessUserHenchmanSpot = new ZALNOLOR.Business.UserHenchmanSpot(){
+            return new ZALNOLOR.Business.UserHenchmanSpot(){
                 UserHenchmanSpotId = userHenchmanSpot.UserHenchmanSpotId,
                 HenchmanId = userHenchmanSpot.HenchmanId,
 				Spot = userHenchmanSpot.Spot,
 				Show = userHenchmanSpot.Show
             };
-            
-            return businessUserHenchmanSpot;
         }
         #endregion
 
@@ -47,13 +45,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserHenchmanSpot userHenchmanSpot){
-            var dbUserHenchmanSpot = Map(userHenchmanSpot);
-            dbUserHenchmanSpot.Save();
+            Map(userHenchmanSpot).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserHenchmanSpot userHenchmanSpot){
-            var dbUserHenchmanSpot = Map(userHenchmanSpot);
-            dbUserHenchmanSpot.Remove();
+            Map(userHenchmanSpot).Remove();
         }
         #endregion
     }

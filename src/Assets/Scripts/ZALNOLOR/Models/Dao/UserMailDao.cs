@@ -23,7 +23,7 @@ namespace ZALNOLOR.Models{
             return dbUserMail;
         }
         private static ZALNOLOR.Business.UserMail Map(UserMail userMail){
-            var businessUserMail = new ZALNOLOR.Business.UserMail(){
+            return new ZALNOLOR.Business.UserMail(){
                 UserMailId = userMail.UserMailId,
                 MailId = userMail.MailId,
 				Amount = userMail.Amount,
@@ -31,8 +31,6 @@ namespace ZALNOLOR.Models{
 				ActionRemainTime = userMail.ActionRemainTime,
 				AdsWatched = userMail.AdsWatched
             };
-            
-            return businessUserMail;
         }
         #endregion
 
@@ -51,13 +49,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserMail userMail){
-            var dbUserMail = Map(userMail);
-            dbUserMail.Save();
+            Map(userMail).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserMail userMail){
-            var dbUserMail = Map(userMail);
-            dbUserMail.Remove();
+            Map(userMail).Remove();
         }
         #endregion
     }

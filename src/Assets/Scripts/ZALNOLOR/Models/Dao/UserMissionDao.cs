@@ -26,7 +26,7 @@ namespace ZALNOLOR.Models{
             return dbUserMission;
         }
         private static ZALNOLOR.Business.UserMission Map(UserMission userMission){
-            var businessUserMission = new ZALNOLOR.Business.UserMission(){
+            return new ZALNOLOR.Business.UserMission(){
                 UserMissionId = userMission.UserMissionId,
                 MissionId = userMission.MissionId,
 				Spot = userMission.Spot,
@@ -37,8 +37,6 @@ namespace ZALNOLOR.Models{
 				ActionType = userMission.ActionType,
 				ActionRemainTime = userMission.ActionRemainTime
             };
-            
-            return businessUserMission;
         }
         #endregion
 
@@ -57,13 +55,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserMission userMission){
-            var dbUserMission = Map(userMission);
-            dbUserMission.Save();
+            Map(userMission).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserMission userMission){
-            var dbUserMission = Map(userMission);
-            dbUserMission.Remove();
+            Map(userMission).Remove();
         }
         #endregion
     }

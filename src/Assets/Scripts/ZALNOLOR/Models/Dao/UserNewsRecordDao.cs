@@ -24,7 +24,7 @@ namespace ZALNOLOR.Models{
             return dbUserNewsRecord;
         }
         private static ZALNOLOR.Business.UserNewsRecord Map(UserNewsRecord userNewsRecord){
-            var businessUserNewsRecord = new ZALNOLOR.Business.UserNewsRecord(){
+            return new ZALNOLOR.Business.UserNewsRecord(){
                 UserNewsRecordId = userNewsRecord.UserNewsRecordId,
                 NewsId = userNewsRecord.NewsId,
 				PublishGameTime = userNewsRecord.PublishGameTime,
@@ -33,8 +33,6 @@ namespace ZALNOLOR.Models{
 				InvestmentAmount = userNewsRecord.InvestmentAmount,
 				DecorationId = userNewsRecord.DecorationId
             };
-            
-            return businessUserNewsRecord;
         }
         #endregion
 
@@ -53,13 +51,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserNewsRecord userNewsRecord){
-            var dbUserNewsRecord = Map(userNewsRecord);
-            dbUserNewsRecord.Save();
+            Map(userNewsRecord).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserNewsRecord userNewsRecord){
-            var dbUserNewsRecord = Map(userNewsRecord);
-            dbUserNewsRecord.Remove();
+            Map(userNewsRecord).Remove();
         }
         #endregion
     }

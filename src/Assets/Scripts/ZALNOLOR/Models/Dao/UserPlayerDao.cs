@@ -22,15 +22,13 @@ namespace ZALNOLOR.Models{
             return dbUserPlayer;
         }
         private static ZALNOLOR.Business.UserPlayer Map(UserPlayer userPlayer){
-            var businessUserPlayer = new ZALNOLOR.Business.UserPlayer(){
+            return new ZALNOLOR.Business.UserPlayer(){
                 UserPlayerId = userPlayer.UserPlayerId,
                 PlayerName = userPlayer.PlayerName,
 				PlayerCharacterId = userPlayer.PlayerCharacterId,
 				ActionType = userPlayer.ActionType,
 				ActionRemainTime = userPlayer.ActionRemainTime
             };
-            
-            return businessUserPlayer;
         }
         #endregion
 
@@ -49,13 +47,11 @@ namespace ZALNOLOR.Models{
         }
 
         public static void Save(this ZALNOLOR.Business.UserPlayer userPlayer){
-            var dbUserPlayer = Map(userPlayer);
-            dbUserPlayer.Save();
+            Map(userPlayer).Save();
         }
 
         public static void Remove(this ZALNOLOR.Business.UserPlayer userPlayer){
-            var dbUserPlayer = Map(userPlayer);
-            dbUserPlayer.Remove();
+            Map(userPlayer).Remove();
         }
         #endregion
     }
