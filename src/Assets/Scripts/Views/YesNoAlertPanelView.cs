@@ -26,9 +26,9 @@ namespace ZALNOLOR.Views {
 			if (_cb == null) {
 				return;
 			}
-			var obj = _cb;
+			var cb = _cb;
 			_cb = null;
-			obj(yes);
+			cb(yes);
 		}
 	}
 }
