@@ -24,7 +24,7 @@ namespace ZALNOLOR.Views {
 				if (!result) {
 					return;
 				}
-				((WhatsNewPanelView)this).OnCloseButtonClick();
+				OnCloseButtonClick();
 				UserService.UpdateStatsAction("FBFollowGem", 1L);
 				var num = 60;
 				UserService.EarnGem(num);
