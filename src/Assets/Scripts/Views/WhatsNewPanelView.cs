@@ -26,10 +26,10 @@ namespace ZALNOLOR.Views {
 				}
 				OnCloseButtonClick();
 				UserService.UpdateStatsAction("FBFollowGem", 1L);
-				var num = 60;
-				UserService.EarnGem(num);
+				var gem = 60;
+				UserService.EarnGem(gem);
 				ViewManager.EarnCurrencyPanelView.Show();
-				ViewManager.EarnCurrencyPanelView.Init("Gem", num, EarnType.Others, () => {
+				ViewManager.EarnCurrencyPanelView.Init("Gem", gem, EarnType.Others, () => {
 					ViewManager.FBLoginShotCut(null);
 				});
 			});
