@@ -51,7 +51,7 @@ namespace ZALNOLOR.Views {
 		}
 
 		public SwitchHenchmanElementView CreateElementView(ZALNOLOR.Business.UserHenchman userHenchman, ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
-			var obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(SwitchHenchmanElementPrefab);
+			var obj = UnityEngine.Object.Instantiate(SwitchHenchmanElementPrefab);
 			obj.transform.SetParent(SwitchHenchmanElementGrid.transform);
 			obj.transform.localScale = UnityEngine.Vector3.one;
 			var component = obj.GetComponent<SwitchHenchmanElementView>();

@@ -61,7 +61,7 @@ namespace ZALNOLOR.Views {
 				if (userTutorial.ActionType == "Started") {
 					var gameObject = UnityEngine.Resources.Load("Views/UI/Tutorial/" + userTutorial.TutorialName) as UnityEngine.GameObject;
 					if (gameObject != null) {
-						var gameObject2 = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(gameObject);
+						var gameObject2 = UnityEngine.Object.Instantiate(gameObject);
 						var rectTransform = gameObject2.GetComponent<UnityEngine.RectTransform>();
 						rectTransform.SetParent(this.transform);
 						rectTransform.anchoredPosition = UnityEngine.Vector2.zero;
