@@ -8,7 +8,7 @@ namespace ZALNOLOR.Views {
 
 		public void Init(ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
 			_targetUserHenchmanSpot = targetUserHenchmanSpot;
-			var num = 0;
+			var siblingIndex = 0;
 			foreach (var userHenchman in UserService.IdleHenchmanList) {
 				var switchHenchmanElementView = System.Linq.Enumerable.FirstOrDefault(List, (x) => {
 					return x.UserHenchman.HenchmanId == userHenchman.HenchmanId;
@@ -19,8 +19,8 @@ namespace ZALNOLOR.Views {
 				} else {
 					switchHenchmanElementView.Init(userHenchman, targetUserHenchmanSpot);
 				}
-				switchHenchmanElementView.transform.SetSiblingIndex(num);
-				num++;
+				switchHenchmanElementView.transform.SetSiblingIndex(siblingIndex);
+				siblingIndex++;
 			}
 			var rectTransform = GetComponentInChildren<UnityEngine.UI.VerticalLayoutGroup>().GetComponent<UnityEngine.RectTransform>();
 			rectTransform.anchoredPosition = new UnityEngine.Vector2(rectTransform.anchoredPosition.x, 0f);
@@ -51,12 +51,12 @@ namespace ZALNOLOR.Views {
 		}
 
 		public SwitchHenchmanElementView CreateElementView(ZALNOLOR.Business.UserHenchman userHenchman, ZALNOLOR.Business.UserHenchmanSpot targetUserHenchmanSpot) {
-			var obj = UnityEngine.Object.Instantiate(SwitchHenchmanElementPrefab);
-			obj.transform.SetParent(SwitchHenchmanElementGrid.transform);
-			obj.transform.localScale = UnityEngine.Vector3.one;
-			var component = obj.GetComponent<SwitchHenchmanElementView>();
-			component.Init(userHenchman, targetUserHenchmanSpot);
-			return component;
+			var elementGo = UnityEngine.Object.Instantiate(SwitchHenchmanElementPrefab);
+			elementGo.transform.SetParent(SwitchHenchmanElementGrid.transform);
+			elementGo.transform.localScale = UnityEngine.Vector3.one;
+			var elementView = elementGo.GetComponent<SwitchHenchmanElementView>();
+			elementView.Init(userHenchman, targetUserHenchmanSpot);
+			return elementView;
 		}
 
 		public void RemoveElementView(ZALNOLOR.Business.UserHenchman userHenchman) {
