@@ -25,31 +25,31 @@ namespace ZALNOLOR.Views {
 
 		public void UpdateTutorial(ZALNOLOR.Business.UserTutorial userTutorial) {
 			if (userTutorial.ActionType == "Finished") {
-				foreach (UnityEngine.Transform transform in this.transform) {
-					if (transform.name != TutorialBg.name) {
-						UnityEngine.Object.Destroy(transform.gameObject);
+				foreach (UnityEngine.Transform child in this.transform) {
+					if (child.name != TutorialBg.name) {
+						UnityEngine.Object.Destroy(child.gameObject);
 					}
 				}
-				var text = userTutorial.TutorialName;
+				var tutorialName = userTutorial.TutorialName;
 
-				if (text == "AskForNameDialog") {
+				if (tutorialName == "AskForNameDialog") {
 					ViewManager.InitGamePanelView.Show();
 					ViewManager.InitGamePanelView.Init();
 				} else {
-					if (text == "IntroDialog4") {
+					if (tutorialName == "IntroDialog4") {
 						ViewManager.InitHUD();
 						ViewManager.CharacterListView.PlayTutorialCharacterAnimation("agent_1", "InvestorLeave");
 					} else {
-						if (text == "SwitchBaseDialog2") {
+						if (tutorialName == "SwitchBaseDialog2") {
 							StartCoroutine(PlayOfficeTransition());
 						} else {
-							if (text == "PostAgentDialog3") {
+							if (tutorialName == "PostAgentDialog3") {
 								ViewManager.CharacterListView.PlayTutorialCharacterAnimation("evil_leader_1", "AgentEvilLeaderLeave");
 							} else {
-								if (text == "QuestTaskDialog") {
+								if (tutorialName == "QuestTaskDialog") {
 									ViewManager.CloseAllPanel();
 								} else {
-									if (text == "SwitchHenchmanButton") {
+									if (tutorialName == "SwitchHenchmanButton") {
 										ViewManager.HenchmanMenuPanelView.UpdateEnableScrollRect();
 									}
 								}
@@ -59,23 +59,23 @@ namespace ZALNOLOR.Views {
 				}
 			} else {
 				if (userTutorial.ActionType == "Started") {
-					var gameObject = UnityEngine.Resources.Load("Views/UI/Tutorial/" + userTutorial.TutorialName) as UnityEngine.GameObject;
-					if (gameObject != null) {
-						var gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-						var rectTransform = gameObject2.GetComponent<UnityEngine.RectTransform>();
+					var prefab = UnityEngine.Resources.Load("Views/UI/Tutorial/" + userTutorial.TutorialName) as UnityEngine.GameObject;
+					if (prefab != null) {
+						var tutorialObject = UnityEngine.Object.Instantiate(prefab);
+						var rectTransform = tutorialObject.GetComponent<UnityEngine.RectTransform>();
 						rectTransform.SetParent(this.transform);
 						rectTransform.anchoredPosition = UnityEngine.Vector2.zero;
 						rectTransform.offsetMax = UnityEngine.Vector2.zero;
 						rectTransform.offsetMin = UnityEngine.Vector2.zero;
-						gameObject2.transform.localScale = UnityEngine.Vector3.one;
-						gameObject2.GetComponent<TutorialView>().Init(userTutorial.TutorialName);
+						tutorialObject.transform.localScale = UnityEngine.Vector3.one;
+						tutorialObject.GetComponent<TutorialView>().Init(userTutorial.TutorialName);
 					} else {
 						UnityEngine.Debug.LogWarning("no prefab found for tutorial " + userTutorial.TutorialName);
 					}
-					var text = userTutorial.TutorialName;
-					if (text == "StartQuestDialog" || text == "FinishDialog" || text == "QuestReturnDialog" || text == "QuestButton3") {
+					var tutorialName = userTutorial.TutorialName;
+					if (tutorialName == "StartQuestDialog" || tutorialName == "FinishDialog" || tutorialName == "QuestReturnDialog" || tutorialName == "QuestButton3") {
 						ViewManager.CloseAllPanel();
-					} else if (text == "HenchmanDetailButton") {
+					} else if (tutorialName == "HenchmanDetailButton") {
 						if (ViewManager.ToggleShow(ViewManager.HenchmanMenuPanelView)) {
 							ViewManager.HenchmanMenuPanelView.Init();
 							ViewManager.HenchmanMenuPanelView.ScrollToSwitchHenchmanSpot();
