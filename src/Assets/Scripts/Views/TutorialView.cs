@@ -10,12 +10,10 @@ namespace ZALNOLOR.Views {
 		public void Init(string tutorialName) {
 			_tutorialName = tutorialName;
 			if (TutorialText != null) {
-				var tutorialName2 = tutorialName;
-
-				if (tutorialName2 == "AskForNameDialog" || tutorialName2 == "IntroDialog3" || tutorialName2 == "IntroDialog4" || tutorialName2 == "AgentDialog") {
+				if (tutorialName == "AskForNameDialog" || tutorialName == "IntroDialog3" || tutorialName == "IntroDialog4" || tutorialName == "AgentDialog") {
 					ViewManager.CharacterListView.ShowRenderAgent(1, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
 				} else {
-					if (tutorialName2 == "IntroDialog1" || tutorialName2 == "IntroDialog2") {
+					if (tutorialName == "IntroDialog1" || tutorialName == "IntroDialog2") {
 						ViewManager.CharacterListView.ShowRenderPlayer(UserService.UserPlayer.PlayerCharacterId, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
 					} else {
 						ViewManager.CharacterListView.ShowRenderEvilLeader("StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
