@@ -31,10 +31,10 @@ namespace ZALNOLOR.Views {
 			_dialog = UserService.GetTutorialText(name.Replace("(Clone)", string.Empty));
 			if (AnimateTutorialText) {
 				_dialog = _dialog.Replace("[PLAYER_NAME]", UserService.UserPlayer.PlayerName);
-				var num = _dialog.Length / 40f;
+				var duration = _dialog.Length / 40f;
 				_enableContinue = false;
 				TutorialText.text = string.Empty;
-				DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.TweenSettingsExtensions.SetEase<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions46.DOText(TutorialText, _dialog, num, true, DG.Tweening.ScrambleMode.None, null), DG.Tweening.Ease.Linear), delegate {
+				DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener>(DG.Tweening.TweenSettingsExtensions.SetEase<DG.Tweening.Tweener>(DG.Tweening.ShortcutExtensions46.DOText(TutorialText, _dialog, duration, true, DG.Tweening.ScrambleMode.None, null), DG.Tweening.Ease.Linear), delegate {
 					_enableContinue = true;
 				});
 			} else {
@@ -68,9 +68,9 @@ namespace ZALNOLOR.Views {
 			ZALNOLOR.Models.UserAgentDao.Save(UserService.UserAgent);
 			UserService.UserEvilLeader.ActionRemainTime = 100;
 			ZALNOLOR.Models.UserEvilLeaderDao.Save(UserService.UserEvilLeader);
-			var text = string.Empty;
-			var num = 0;
-			UserService.GachaHenchman("Coin", 0L, ref text, ref num, 0);
+			var rewardCurrencyType = string.Empty;
+			var rewardCurrencyAmount = 0;
+			UserService.GachaHenchman("Coin", 0L, ref rewardCurrencyType, ref rewardCurrencyAmount, 0);
 			ViewManager.DecorationListView.AssignAllDecoration();
 			UserService.UpdateEnableFlags();
 			ViewManager.InitHUD();
