@@ -136,12 +136,12 @@ namespace ZALNOLOR.Views
                     break;
                 case "trader":
 
-                    string portrait = string.Empty;
-                    int tier = 0;
-                    UserService.GachaHenchman(string.Empty, 0, ref portrait, ref tier, (int) mailRewardInfo.RewardValue);
+                    string rewardCurrencyType = string.Empty;
+                    int rewardCurrencyAmount = 0;
+                    UserService.GachaHenchman(string.Empty, 0, ref rewardCurrencyType, ref rewardCurrencyAmount, (int) mailRewardInfo.RewardValue);
                     var henchman = UserService.GetUserHenchman((int) mailRewardInfo.RewardValue);
                     ViewManager.EarnHenchmanOverlayView.Show();
-                    ViewManager.EarnHenchmanOverlayView.Init(henchman, portrait, tier, false);
+                    ViewManager.EarnHenchmanOverlayView.Init(henchman, rewardCurrencyType, rewardCurrencyAmount, false);
                     break;
 
             }
