@@ -74,8 +74,7 @@ namespace ZALNOLOR.Views
 
             var item = Instantiate(ServerMailElementPrefab);
             item.transform.localScale = Vector3.one;
-            var script = item.GetComponent<ServerMailElementView>();
-            return script;
+            return item.GetComponent<ServerMailElementView>();
         }
 
         public void CollectMail(ServerMailElementView view)
