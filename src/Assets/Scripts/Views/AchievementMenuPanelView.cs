@@ -93,14 +93,14 @@ namespace ZALNOLOR.Views
 
         // Base.
 
-        public override void Close(bool transition = true)
+        public override void Close(bool dispose = true)
         {
             foreach (var achievementView in List)
             {
                 achievementView.ClearDisposables();
             }
 
-            base.Close(transition);
+            base.Close(dispose);
         }
 
         public override void RefreshLanguage()

@@ -84,11 +84,11 @@ namespace ZALNOLOR.Views
             }
         }
 
-        public override void Close(bool transition = true)
+        public override void Close(bool dispose = true)
         {
             UserService.UserSalesman.Paused = false;
             ClearDisposables();
-            base.Close(transition);
+            base.Close(dispose);
         }
 
         public void Update()

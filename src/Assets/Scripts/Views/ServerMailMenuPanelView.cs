@@ -163,14 +163,14 @@ namespace ZALNOLOR.Views
             ViewManager.SettingPanelView.Init();
         }
 
-        public override void Close(bool transition = true)
+        public override void Close(bool dispose = true)
         {
             for (int i = 0; i < List.Count; i++)
             {
                 CacheElement(List[i]);
             }
             List.Clear();
-            base.Close(transition);
+            base.Close(dispose);
         }
 
         public override  void RefreshLanguage()

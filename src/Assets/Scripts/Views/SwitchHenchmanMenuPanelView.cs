@@ -70,11 +70,11 @@ namespace ZALNOLOR.Views {
 			UnityEngine.Object.Destroy(switchHenchmanElementView.gameObject);
 		}
 
-		public override void Close(bool transition = true) {
+		public override void Close(bool dispose = true) {
 			foreach (var switchHenchmanElementView in List) {
 				switchHenchmanElementView.ClearDisposables();
 			}
-			base.Close(transition);
+			base.Close(dispose);
 		}
 
 		public override void RefreshLanguage() {
