@@ -46,7 +46,7 @@ namespace ZALNOLOR.Views
 
 		public void Init()
 		{
-            BossTap = UserService.GetUserPlayerSkill(101);
+            BossTap = UserService.GetUserPlayerSkill(PlayerSkillId.BossTap);
 
             LimitTapButton.SetCallback(OnTapButtonPointerUp, OnTapButtonPointerDown);
             LimitTapButton.gameObject.SetActive(true);

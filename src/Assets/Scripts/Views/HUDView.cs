@@ -127,7 +127,7 @@ namespace ZALNOLOR.Views
 			SubscribeTutorial();
 
 			// Utility
-			BossTap = UserService.GetUserPlayerSkill(101);
+			BossTap = UserService.GetUserPlayerSkill(PlayerSkillId.BossTap);
 
 			// 통화
 			AddDisposable(PropertyWeakSubscription.Subscribe<UserData, long>(UserData, () => UserData.UserGem, OnUserGemChanged));

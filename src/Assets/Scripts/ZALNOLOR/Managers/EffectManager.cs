@@ -578,15 +578,15 @@ namespace ZALNOLOR.Managers
             GameObject effectGameObject = null;
             switch (skillId)
             {
-                case 201:
+                case PlayerSkillId.MassiveCoin:
                     effectGameObject = Spawn(SkillBubbleEffect201Prefab);
                     break;
 
-                case 202:
+                case PlayerSkillId.HenchmanBuff:
                     effectGameObject = Spawn(SkillBubbleEffect202Prefab);
                     break;
 
-                case 203:
+                case PlayerSkillId.HenchmanAccuracy:
                     effectGameObject = Spawn(SkillBubbleEffect203Prefab);
                     break;
             }

@@ -200,8 +200,8 @@ namespace ZALNOLOR.Managers
 
                 if (!UserService.IsTutorialFinished("MassiveCoinButton") 
                     && !UserService.IsTutorialStarted("MassiveCoinButton")
-                    && UserService.GetUserPlayerSkill(201).CurrentPlayerSkillUpgrade != null
-                    && UserService.GetUserPlayerSkill(201).ActionType == "Idle")
+                    && UserService.GetUserPlayerSkill(PlayerSkillId.MassiveCoin).CurrentPlayerSkillUpgrade != null
+                    && UserService.GetUserPlayerSkill(PlayerSkillId.MassiveCoin).ActionType == "Idle")
                     UserService.CheckStartTutorial("MassiveCoinButton");
             }
         }
