@@ -25,7 +25,7 @@ namespace ZALNOLOR.Views {
 					}
 					var characterPathObject = System.Linq.Enumerable.First(CharacterPath[CharacterPathType.ComeTransition]);
 					IsoObject.AssignSpot(characterPathObject.IsoSpot);
-					IsoObject.transform.localEulerAngles = new UnityEngine.Vector3(0f, 180f, 0f);
+					IsoObject.transform.localEulerAngles = CharacterView.FACE_RIGHT;
 					CharacterAnimator.Play("StandIdleBack", true, 0, string.Empty);
 					break;
 				}
@@ -44,7 +44,7 @@ namespace ZALNOLOR.Views {
 				}
 				case "Fight": {
 					IsoObject.AssignSpot(ViewManager.CharacterListView.AgentFightSpot);
-					IsoObject.transform.localEulerAngles = new UnityEngine.Vector3(0f, 180f, 0f);
+					IsoObject.transform.localEulerAngles = CharacterView.FACE_RIGHT;
 					CharacterAnimator.Play("FightIdle", true, 0, string.Empty);
 					break;
 				}

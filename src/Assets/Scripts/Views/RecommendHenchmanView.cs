@@ -38,7 +38,7 @@ namespace ZALNOLOR.Views
                 case "Cooldown":
                     StopAllCoroutines();
                     IsoObject.AssignSpot(CharacterPath[CharacterPathType.ComeTransition].First().IsoSpot);
-                    IsoObject.transform.localEulerAngles = new Vector3(0, 180, 0);
+                    IsoObject.transform.localEulerAngles = FACE_RIGHT;
                     CharacterAnimator.Play("StandIdleBack");
                     break;
                 case "ComeTransition":

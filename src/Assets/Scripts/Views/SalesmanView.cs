@@ -25,7 +25,7 @@ namespace ZALNOLOR.Views
             {
                 case "Cooldown":
                     IsoObject.AssignSpot(CharacterPath[CharacterPathType.ComeTransition].First().IsoSpot);
-                    IsoObject.transform.localEulerAngles = new Vector3(0, 180, 0);
+                    IsoObject.transform.localEulerAngles = FACE_RIGHT;
                     CharacterAnimator.Play("StandIdleBack");
                     break;
                 case "ComeTransition":

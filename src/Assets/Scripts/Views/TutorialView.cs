@@ -11,12 +11,12 @@ namespace ZALNOLOR.Views {
 			_tutorialName = tutorialName;
 			if (TutorialText != null) {
 				if (tutorialName == "AskForNameDialog" || tutorialName == "IntroDialog3" || tutorialName == "IntroDialog4" || tutorialName == "AgentDialog") {
-					ViewManager.CharacterListView.ShowRenderAgent(1, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+					ViewManager.CharacterListView.ShowRenderAgent(1, "StandIdle", CharacterView.FACE_RIGHT);
 				} else {
 					if (tutorialName == "IntroDialog1" || tutorialName == "IntroDialog2") {
-						ViewManager.CharacterListView.ShowRenderPlayer(UserService.UserPlayer.PlayerCharacterId, "StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+						ViewManager.CharacterListView.ShowRenderPlayer(UserService.UserPlayer.PlayerCharacterId, "StandIdle", CharacterView.FACE_RIGHT);
 					} else {
-						ViewManager.CharacterListView.ShowRenderEvilLeader("StandIdle", new UnityEngine.Vector3(0f, 180f, 0f));
+						ViewManager.CharacterListView.ShowRenderEvilLeader("StandIdle", CharacterView.FACE_RIGHT);
 					}
 				}
 				ShowDialog();
