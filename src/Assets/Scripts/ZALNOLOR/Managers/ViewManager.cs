@@ -298,10 +298,10 @@ namespace ZALNOLOR.Managers
             }
         }
 
-        public void EnableGraphicRaycaster(bool flag)
+        public void EnableGraphicRaycaster(bool enable)
         {
             var raycaster = CanvasUI.GetComponent<GraphicRaycaster>();
-            raycaster.enabled = flag;
+            raycaster.enabled = enable;
         }
 
         public void ShowRateUs(System.Action cb = null)
