@@ -421,11 +421,11 @@ public class ProjectRoot : MonoBehaviour
 
     void RegisterUpdateManager()
     {
-        UpdateManager updateManaegr = GameObject.Find("UpdateManager").GetComponent<UpdateManager>();
+        UpdateManager updateManager = GameObject.Find("UpdateManager").GetComponent<UpdateManager>();
 
-        SC.RegisterSingleton(updateManaegr);
+        SC.RegisterSingleton(updateManager);
 
-        updateManaegr.Init(_firstLaunch);
+        updateManager.Init(_firstLaunch);
     }
 
     void RegisterEffectManager()
