@@ -111,11 +111,11 @@ namespace ZALNOLOR.Managers
         //------------
         private GameObject Spawn(string prefabName, Transform parent = null)
         {
-            var gameObject = _effectSpawnPool.Spawn(prefabName, parent).gameObject;
-            gameObject.transform.localPosition = Vector3.zero;
-            gameObject.transform.localRotation = Quaternion.identity;
-            gameObject.transform.localScale = Vector3.one;
-            return gameObject;
+            var effectGameObject = _effectSpawnPool.Spawn(prefabName, parent).gameObject;
+            effectGameObject.transform.localPosition = Vector3.zero;
+            effectGameObject.transform.localRotation = Quaternion.identity;
+            effectGameObject.transform.localScale = Vector3.one;
+            return effectGameObject;
         }
         public void Despawn(GameObject objectInstance)
         {
