@@ -910,8 +910,8 @@ namespace ZALNOLOR.Views
 		// 기본 애니메이션
 		public void EarnStoreProductBundleAnimation(int storeProductId)
 		{
-			string henchmanName = string.Empty;
-			int henchmanBackupId = 0;
+			string rewardCurrencyType = string.Empty;
+			int rewardCurrencyAmount = 0;
 
 			// 번들 상품 획득 처리 후 정보 사용
 			List<StoreProductBundle> storeProductBundleList = UserService.GetStoreProductBundleList(storeProductId);
@@ -920,7 +920,7 @@ namespace ZALNOLOR.Views
 
 			// 신규 용병 추가 처리
 			if (storeProductBundle != null)
-				UserService.GachaHenchman(string.Empty, 0, ref henchmanName, ref henchmanBackupId, storeProductBundle.HenchmanId);
+				UserService.GachaHenchman(string.Empty, 0, ref rewardCurrencyType, ref rewardCurrencyAmount, storeProductBundle.HenchmanId);
 
 			// IAP 보물 획득 효과
 			EffectManager.RewardAnimation(storeProductBundleList.Any(x => x.CurrencyType == "Gem"),
@@ -928,8 +928,8 @@ namespace ZALNOLOR.Views
 				storeProductBundleList.Any(x => x.CurrencyType == "Intel"),
 				storeProductBundleList.Any(x => x.CurrencyType == "PhaseToken"),
 				storeProductBundle != null ? storeProductBundle.HenchmanId : 0,
-				henchmanName,
-				henchmanBackupId);
+				rewardCurrencyType,
+				rewardCurrencyAmount);
 		}
 	}
 }
